@@ -50,6 +50,7 @@ public class Buy : MonoBehaviour
         HuaweiIAHelper.GetInstance().onBoughtCallback += (string productId,bool isNew) => {
             //购买成功 可以在这里进行付费成功后的逻辑
             Payed = true;
+            BoughtAction?.Invoke();
             print(productId);
         };
 

@@ -28,7 +28,7 @@ public class GameStartAnim : MonoBehaviour
         UAC_qiu.gameObject.SetActive(false);
         UAC_paopaotu.gameObject.SetActive(false);
         UAC_papoword.gameObject.SetActive(false);
-        UAC_paopaoqiu.AddEventListener("complete", (type, eventObject) =>
+        UAC_paopaoqiu.AddDBEventListener("complete", (type, eventObject) =>
         {
             UAC_paopaoqiu.gameObject.SetActive(false);
             UAC_paopaotu.gameObject.SetActive(true);
@@ -77,6 +77,7 @@ public class GameStartAnim : MonoBehaviour
         UAC_paopaoqiu.gameObject.SetActive(true);
         var animDis = UAC_paopaoqiu.animation.Play("hd_1", -1);
         animDis.playTimes = 1;
+        StartCoroutine(PlayPaopaotu());
     }
 
     IEnumerator PlayPaopaotu()

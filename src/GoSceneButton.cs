@@ -1,4 +1,3 @@
-using Lovely;
 using UnityEngine.Events;
 using UnityEngine;
 using Util;

@@ -2,6 +2,11 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
+public enum _Space
+{
+    _2D,
+    _3D
+}
 /// <summary>
 /// 模型按钮
 /// </summary>

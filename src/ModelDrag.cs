@@ -1,5 +1,10 @@
 using UnityEngine;
 using UnityEngine.Events;
+public enum Dimensionality
+{
+    _2D,
+    _3D
+}
 /// <summary>
 /// 模型拖拽
 /// </summary>

@@ -435,6 +435,13 @@ public class SceneContrl : MonoBehaviour {
     }
 }
 
+[System.Serializable]
+public class SceneName
+{
+	public string Name;
+	public GameObject Scene;
+}
+
 /// <summary>
 /// SceneData is a value type, so a change is stored by writing a whole new entry back into the
 /// dictionary.

@@ -2,23 +2,6 @@ using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-[System.Serializable]
-public class ClothDataDic
-{
-    public Dictionary<string, ClothData> clothDataDic = new Dictionary<string, ClothData>();
-}
-[System.Serializable]
-public class ClothData
-{
-    public string name;
-    public string ParentName;
-    public Vector3 Pos;
-}
-[System.Serializable]
-public class ClothDic
-{
-    public Dictionary<string, ClothDataDic> Dic = new Dictionary<string, ClothDataDic>();
-}
 /// <summary>
 /// Also runs in the editor without play mode.
 /// </summary>

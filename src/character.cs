@@ -81,7 +81,7 @@ public class character : MonoBehaviour
         }
 
         // Only a Canceled phase straightens the limbs and releases the finger.
-        if (Util.CommonUtil.TouchState(FingerID) == TouchPhase.Canceled)     //手指id的状态是取消吗
+        if (Util.CommonUtil.TouchState(FingerID) == 5)     //手指id的状态是取消吗
         {
             LeftHand.localEulerAngles = -Vector3.zero;
             LeftLeg.localEulerAngles = -Vector3.zero;

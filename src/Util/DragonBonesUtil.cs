@@ -4,6 +4,8 @@ using UnityEngine.Events;
 
 namespace Util
 {
+    public delegate void DragonCallBack();
+
     /// <summary>
     /// 龙骨工具类
     /// </summary>
