@@ -14,6 +14,14 @@ public abstract class GameTest : IDisposable
 {
     static readonly List<(FieldInfo field, object value, object[] items)> statics = Snapshot();
 
+    /// <summary>The apps-info stand-in, and the game's URL pointed at it.</summary>
+    static GameTest()
+    {
+        int port = AppsInfoServer.FreePort();
+        AppsInfoServer.Start(port);
+        Environment.SetEnvironmentVariable("UNITY_STANDIN_HOSTS", AppsInfoServer.HostName + "=127.0.0.1:" + port);
+    }
+
     static List<(FieldInfo, object, object[])> Snapshot()
     {
         var list = new List<(FieldInfo, object, object[])>();

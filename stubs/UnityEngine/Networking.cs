@@ -42,8 +42,12 @@ namespace UnityEngine.Networking
 
         public UnityWebRequestAsyncOperation SendWebRequest() => new UnityWebRequestAsyncOperation { task = Send() };
 
+        /// <summary>Requests still on the wire; the host part lets real time pass while there are any.</summary>
+        internal static int pending;
+
         async Task Send()
         {
+            System.Threading.Interlocked.Increment(ref pending);
             try
             {
                 using (var response = await client.GetAsync(Rewrite(url)))
@@ -55,6 +59,7 @@ namespace UnityEngine.Networking
             }
             catch (Exception e) { isNetworkError = true; error = e.GetBaseException().Message; }
             isDone = true;
+            System.Threading.Interlocked.Decrement(ref pending);
         }
 
         internal static string Rewrite(string url)
