@@ -50,7 +50,7 @@ public static class Scenes
             start.gameObject.SetActive(false);
             var panel = Make("Panel", start.transform, typeof(RectTransform)).transform;
             Button("MoreAppButton", panel);
-            Make("StartBtn", panel, typeof(Image));
+            Button("StartBtn", panel, () => Util.CommonUtil.ToScene("Map"));
             Make("Title", panel, typeof(Image)).GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 600);
             Button("privacypolicybtn", panel);
             start.sprite = Art("title_en");
@@ -108,8 +108,21 @@ public static class Scenes
         return app;
     }
 
+    /// <summary>A launch as the player sees it: the start screen and intro, then the start button loads the map scene.</summary>
+    public static Town Launch()
+    {
+        Town map = null;
+        Host.RegisterScene("Map", () => map = MapScene());
+        var start = StartScreen();
+        Host.RunUntil(() => start.isActiveAndEnabled, 10);
+        Host.Click(start.transform.Find("Panel/StartBtn").GetComponent<Button>());
+        Host.Step();
+        Host.Step();
+        return map;
+    }
+
     /// <summary>What the map scene's builder hands back.</summary>
-    public class Map
+    public class Town
     {
         public SceneContrl SceneContrl;
         public Camera Camera;
@@ -117,16 +130,18 @@ public static class Scenes
         public GoSceneButton Door, Back, OpenTray, CloseTray;
         public ScrollAnimation Tray;
         public Transform Grid;
-        public OrderContrl Character;
+        public OrderContrl Character, Character2;
+        public global::Map Background;
+        public MapOnClick Sign;
     }
 
     /// <summary>
     /// The map scene: SceneContrl with its cameras and panels, "Choice" with a door into one room,
     /// the room "Bedroom" with its Ground and a back button, and the tray holding one character.
     /// </summary>
-    public static Map MapScene()
+    public static Town MapScene()
     {
-        var map = new Map();
+        var map = new Town();
         Host.Load(() =>
         {
             Make("eat", null, typeof(ParticleSystem));
@@ -144,6 +159,8 @@ public static class Scenes
             var move = cam.GetComponent<MoveCamera>();
             move.sensitivityAmt = 1;
             Host.Set(move, "UseSpring", true);
+            // On the map the view stays put and the map itself scrolls; ToScene turns this on in a room.
+            move.enabled = false;
             sc.MainCamera = cam;
             for (int i = 0; i < 32; i++) sc.clips.Add(Host.Clip("sound" + i, 1));
 
@@ -158,6 +175,19 @@ public static class Scenes
             map.Choice = Make("Choice", null, typeof(Choice));
             var cloud = Make("Cloud", map.Choice.transform, typeof(SpriteRenderer));
             cloud.transform.localPosition = new Vector3(0, 3, 1);
+            map.Background = Make("map", map.Choice.transform, typeof(BoxCollider), typeof(global::Map)).GetComponent<global::Map>();
+            map.Background.transform.localPosition = new Vector3(0, 0, 20);
+            map.Background.GetComponent<BoxCollider>().size = new Vector3(48, 10, 1);
+            Make("Half1", map.Background.transform);
+            Make("Half2", map.Background.transform).transform.localPosition = new Vector3(24, 0, 0);
+            map.Sign = Make("Sign", map.Choice.transform, typeof(BoxCollider), typeof(MapOnClick)).GetComponent<MapOnClick>();
+            map.Sign.transform.localPosition = new Vector3(-4, 1, 1);
+            var board = Make("Board", map.Sign.transform);
+            Make("Text", board.transform, typeof(SpriteRenderer));
+            Host.Set(map.Sign, "Android", "https://www.example.com/sign");
+            Host.Set(map.Sign, "AppName", "sign");
+            map.Sign.sprite1 = Art("sign_cn");
+            map.Sign.sprite2 = Art("sign_en");
             map.Door = Clickable("BedroomDoor", map.Choice.transform, new Vector3(3, 0, 1), () => sc.ToScene("Bedroom"));
 
             map.Room = Make("Bedroom");
@@ -221,7 +251,7 @@ public static class Scenes
     }
 
     /// <summary>The backgrounds DayandNight fades: the map's here, the other rooms' in a holder of their own.</summary>
-    static void DayAndNightArt(DayandNight dn, Map map)
+    static void DayAndNightArt(DayandNight dn, Town map)
     {
         Make("Light", dn.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>().color = Color.clear;
         var choice = map.Choice.transform;
@@ -251,17 +281,17 @@ public static class Scenes
     /// ScrollAnimation) holding "Grid" (FitScroll) and "Banshi_4", the drop area; closed, with its
     /// open and close buttons, and one character in the grid.
     /// </summary>
-    static void Tray(Map map, Transform cam)
+    static void Tray(Town map, Transform cam)
     {
         var canvas = Make("TrayCanvas", cam, typeof(RectTransform)).transform;
         canvas.localPosition = new Vector3(0, -3.8f, 10);
         canvas.localScale = new Vector3(0.01f, 0.01f, 1);
-        var view = Make("Scroll View", canvas, typeof(ScrollRect), typeof(ScrollAnimation));
+        var view = Make("Scroll View", canvas, typeof(RectTransform), typeof(ScrollRect), typeof(ScrollAnimation));
         var tray = view.GetComponent<ScrollAnimation>();
         tray.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -700);
         map.Tray = tray;
         map.SceneContrl.scrollAnimation = tray;
-        var grid = Make("Grid", view.transform, typeof(FitScroll));
+        var grid = Make("Grid", view.transform, typeof(RectTransform), typeof(FitScroll));
         grid.transform.localPosition = new Vector3(0, 150, 0);
         grid.transform.localScale = new Vector3(100, 100, 1);
         map.Grid = grid.transform;
@@ -275,8 +305,11 @@ public static class Scenes
         map.CloseTray.GetComponent<SpriteRenderer>().sprite = Art("close", 50, 50);
 
         map.Character = Character("Houzi", grid.transform);
-        map.Character.transform.localPosition = new Vector3(0, -1, 0);
+        map.Character.transform.localPosition = new Vector3(-1, -1, 0);
         map.Character.drag.Canmove = false;
+        map.Character2 = Character("Gou", grid.transform);
+        map.Character2.transform.localPosition = new Vector3(1, -1, 0);
+        map.Character2.drag.Canmove = false;
     }
 
     /// <summary>
