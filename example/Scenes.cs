@@ -296,8 +296,9 @@ public static class Scenes
         grid.transform.localScale = new Vector3(100, 100, 1);
         map.Grid = grid.transform;
         var banshi = Make("Banshi_4", view.transform, typeof(BoxCollider));
-        banshi.transform.localPosition = new Vector3(0, 0, 500);
-        banshi.GetComponent<BoxCollider>().size = new Vector3(1800, 250, 1);
+        // Just behind the characters in depth, so a touch reaches them first and a drop overlaps it.
+        banshi.transform.localPosition = new Vector3(0, 0, 100);
+        banshi.GetComponent<BoxCollider>().size = new Vector3(1800, 250, 200);
 
         tray.OpenBtn = Clickable("OpenBtn", cam, new Vector3(8, -4.3f, 9), tray.OpenScroll).gameObject;
         map.OpenTray = tray.OpenBtn.GetComponent<GoSceneButton>();

@@ -146,3 +146,84 @@ public class MapOfRoomsTests : GameTest
         Assert.True(Near(x - 6, cloud.localPosition.x, 0.1f));
     }
 }
+
+public class TrayTests : GameTest
+{
+    static Scenes.Town InRoom()
+    {
+        var town = Scenes.Launch();
+        Host.TapWorld(town.Door.transform.position);
+        Assert.True(Host.RunUntil(() => !SceneContrl.LoadingScene, 10));
+        return town;
+    }
+
+    [Fact]
+    public void ACharacterLeavesTheTrayForTheRoomComesBackAndStaysInTheRoomOnReturn()
+    {
+        var town = InRoom();
+        var cam = town.Camera.transform;
+        var tray = town.Tray.GetComponent<RectTransform>();
+        Host.TapWorld(town.OpenTray.transform.position);
+        Host.Run(0.45f);
+        Assert.Equal(0, tray.anchoredPosition.y, 3);
+        Assert.False(town.OpenTray.gameObject.activeSelf);
+        Host.Run(0.6f);
+        Assert.True(Near(-0.7f, cam.position.y));
+
+        var houzi = town.Character.transform;
+        var gou = town.Character2.GetComponent<ScrollItem>();
+        var ground = town.Room.transform.Find("Ground");
+        // A small drag stays in the tray; one that rises over a unit takes the character out.
+        Host.DragWorld(houzi.position, houzi.position + new Vector3(0, 0.6f, 0), 3);
+        Assert.Equal(town.Grid, houzi.parent);
+        Host.DragWorld(houzi.position, houzi.position + new Vector3(0, 4, 0));
+        Assert.NotEqual(town.Grid, houzi.parent);
+        Assert.Equal(0, gou.endPos.x, 3);
+        Host.Run(2);
+        Assert.Equal(ground, houzi.parent);
+        Assert.True(Near(-3, houzi.GetComponent<OrderContrl>().bounds().min.y));
+
+        // Dropped over the tray, it goes back in at the left and the gap opens again.
+        var banshi = town.Grid.parent.Find("Banshi_4").GetComponent<BoxCollider>().bounds;
+        Host.DragWorld(houzi.position, new Vector3(houzi.position.x, banshi.max.y + 0.2f - 1, 0));
+        Assert.Equal(town.Grid, houzi.parent);
+        Assert.Equal(0, houzi.GetSiblingIndex());
+        Assert.Equal(-1, houzi.GetComponent<ScrollItem>().endPos.x, 3);
+        Assert.Equal(1, gou.endPos.x, 3);
+
+        // Left in the room, it is there again when the room is entered again.
+        Host.DragWorld(houzi.position, houzi.position + new Vector3(2, 4, 0));
+        Host.Run(2);
+        var place = houzi.position;
+        Host.TapWorld(town.Back.transform.position);
+        Assert.True(Host.RunUntil(() => !SceneContrl.LoadingScene, 10));
+        Assert.Equal(town.Grid, houzi.parent);
+        Host.TapWorld(town.Door.transform.position);
+        Assert.True(Host.RunUntil(() => !SceneContrl.LoadingScene, 10));
+        Assert.Equal(ground, houzi.parent);
+        AssertNear(place, houzi.position);
+    }
+
+    [Fact]
+    public void ClosingMovesTheCameraBackThenTheTrayAndEveryFourthOpenOrCloseShowsAnAd()
+    {
+        var town = InRoom();
+        var cam = town.Camera.transform;
+        var tray = town.Tray.GetComponent<RectTransform>();
+        for (int i = 0; i < 2; i++)
+        {
+            Assert.DoesNotContain("interstitial", GarteviaAds.Instance.Shown);
+            Host.TapWorld(town.OpenTray.transform.position);
+            Host.Run(1.1f);
+            Host.TapWorld(town.CloseTray.transform.position);
+            Host.Run(0.3f);
+            Assert.True(cam.position.y < -0.05f);
+            Assert.Equal(0, tray.anchoredPosition.y, 3);
+            Host.Run(0.95f);
+            Assert.True(Near(0, cam.position.y));
+            Assert.Equal(-700, tray.anchoredPosition.y, 3);
+            Assert.True(town.OpenTray.gameObject.activeSelf);
+        }
+        Assert.Contains("interstitial", GarteviaAds.Instance.Shown);
+    }
+}
