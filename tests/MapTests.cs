@@ -227,3 +227,94 @@ public class TrayTests : GameTest
         Assert.Contains("interstitial", GarteviaAds.Instance.Shown);
     }
 }
+
+public class CameraTests : GameTest
+{
+    [Fact]
+    public void TheViewDragsWithinTheRoomSpringsBackAndPansWhileAnItemIsHeldAtTheEdge()
+    {
+        var town = Scenes.Launch();
+        Host.TapWorld(town.Door.transform.position);
+        Assert.True(Host.RunUntil(() => !SceneContrl.LoadingScene, 10));
+        var cam = town.Camera.transform;
+        float max = 19.4f - 16 / 9f * 5;
+
+        var center = new Vector2(960, 540);
+        Host.Drag(center, center - new Vector2(1500, 0), 30);
+        Assert.True(cam.position.x > max + 0.1f && cam.position.x < max + 1);
+        Host.Run(0.5f);
+        Assert.True(Near(max, cam.position.x));
+
+        Host.Drag(center, center + new Vector2(1000, 0), 30);
+        float x = cam.position.x;
+        Assert.True(x < max - 5);
+
+        // Holding the character at the right edge pans the view right.
+        Host.TapWorld(town.OpenTray.transform.position);
+        Host.Run(1.1f);
+        var houzi = town.Character.transform;
+        Host.DragWorld(houzi.position, houzi.position + new Vector3(0, 4, 0));
+        Host.Run(2);
+        Vector2 from = Host.ScreenOf(houzi.position);
+        Host.SetTouches((0, TouchPhase.Began, from)); Host.Step();
+        Host.SetTouches((0, TouchPhase.Moved, new Vector2(1900, from.y))); Host.Step();
+        x = cam.position.x;
+        for (int i = 0; i < 10; i++) { Host.SetTouches((0, TouchPhase.Stationary, new Vector2(1900, from.y))); Host.Step(); }
+        Assert.True(cam.position.x > x + 1);
+        Host.SetTouches((0, TouchPhase.Ended, new Vector2(1900, from.y))); Host.Step();
+    }
+
+    [Fact]
+    public void FollowersTrackTheirTargetAndTheShakeEnds()
+    {
+        var town = Scenes.Launch();
+        var cam = town.Camera.transform;
+        var target = new GameObject("Target").transform;
+        var follower = new GameObject("Follower").AddComponent<CamTarget>();
+        follower.Target = target;
+        follower.offset = new Vector3(1, 0, 0);
+        follower.transform.position = new Vector3(0, 0, 5);
+        target.position = new Vector3(3, 2, 0);
+        Host.Step();
+        AssertNear(new Vector3(4, 2, 5), follower.transform.position);
+        target.gameObject.SetActive(false);
+        target.position = Vector3.zero;
+        Host.Step();
+        AssertNear(new Vector3(4, 2, 5), follower.transform.position);
+
+        var window = new GameObject("Window").AddComponent<Windows>();
+        window.Offset = 0.5f;
+        cam.position = new Vector3(10, 0, -10);
+        Host.Step();
+        Assert.Equal(10.5f, window.transform.position.x, 3);
+        cam.position = new Vector3(30, 0, -10);
+        Host.Step();
+        Assert.Equal(21.5f, window.transform.position.x, 3);
+        cam.position = new Vector3(-3, 0, -10);
+        Host.Step();
+        Assert.Equal(6.5f, window.transform.position.x, 3);
+
+        cam.position = new Vector3(0, 0, -10);
+        var shake = ShakeCamera.GetInstance();
+        shake.isShake = true;
+        float furthest = 0;
+        for (int i = 0; i < 30; i++) { Host.Step(); furthest = Mathf.Max(furthest, Vector3.Distance(cam.position, new Vector3(0, 0, -10))); }
+        Assert.True(furthest > 0 && furthest <= 1 / 3f + 1e-4f);
+        Host.Run(1);
+        Assert.Null(town.Camera.GetComponent<ShakeCamera>());
+    }
+
+    [Fact]
+    public void OneFingerPansTheFreeCameraWithinItsClamp()
+    {
+        var camera = Scenes.Make("Camera", null, typeof(Camera), typeof(Move_Scal)).transform;
+        Host.Step();
+        Host.SetTouches((0, TouchPhase.Began, new Vector2(500, 500))); Host.Step();
+        Host.SetTouches((0, TouchPhase.Moved, new Vector2(560, 500))); Host.Step();
+        AssertNear(new Vector3(-60 / 60f, 0, -14.79633f), camera.position);
+        for (int i = 0; i < 100; i++) { Host.SetTouches((0, TouchPhase.Moved, new Vector2(560 + 600 * (i + 1), 500))); Host.Step(); }
+        AssertNear(new Vector3(-15.3f, 0, -14.79633f), camera.position);
+        Host.SetTouches((0, TouchPhase.Moved, new Vector2(0, 0)), (1, TouchPhase.Moved, new Vector2(0, 900))); Host.Step();
+        AssertNear(new Vector3(-15.3f, 0, -14.79633f), camera.position);
+    }
+}
