@@ -15,7 +15,7 @@ public class RoomTests : GameTest
         Host.TapWorld(town.Door.transform.position);
         Assert.True(sc.LoadingPanel.activeSelf);
         Assert.True(SceneContrl.LoadingScene);
-        Assert.Equal(town.Room.transform, cam.parent);
+        Assert.Same(town.Room.transform, cam.parent);
         Assert.Equal(-19f, sc.moveCamera.Left);
         Assert.Equal(19.4f, sc.moveCamera.Right);
         Assert.Equal(1f, SceneContrl.NowLuminance);
@@ -33,7 +33,7 @@ public class RoomTests : GameTest
         Host.Drag(center, center - new Vector2(162, 0));
         Assert.True(Near(1.5f, cam.position.x, 0.05f));
         Host.TapWorld(town.Back.transform.position);
-        Assert.Equal(town.Choice.transform, cam.parent);
+        Assert.Same(town.Choice.transform, cam.parent);
         Assert.Equal(-34f, sc.moveCamera.Left);
         Assert.Equal(0.9f, SceneContrl.NowLuminance);
         Assert.True(Host.RunUntil(() => town.Choice.activeSelf, 10));
@@ -175,18 +175,18 @@ public class TrayTests : GameTest
         var ground = town.Room.transform.Find("Ground");
         // A small drag stays in the tray; one that rises over a unit takes the character out.
         Host.DragWorld(houzi.position, houzi.position + new Vector3(0, 0.6f, 0), 3);
-        Assert.Equal(town.Grid, houzi.parent);
+        Assert.Same(town.Grid, houzi.parent);
         Host.DragWorld(houzi.position, houzi.position + new Vector3(0, 4, 0));
-        Assert.NotEqual(town.Grid, houzi.parent);
+        Assert.NotSame(town.Grid, houzi.parent);
         Assert.Equal(0, gou.endPos.x, 3);
         Host.Run(2);
-        Assert.Equal(ground, houzi.parent);
+        Assert.Same(ground, houzi.parent);
         Assert.True(Near(-3, houzi.GetComponent<OrderContrl>().bounds().min.y));
 
         // Dropped over the tray, it goes back in at the left and the gap opens again.
         var banshi = town.Grid.parent.Find("Banshi_4").GetComponent<BoxCollider>().bounds;
         Host.DragWorld(houzi.position, new Vector3(houzi.position.x, banshi.max.y + 0.2f - 1, 0));
-        Assert.Equal(town.Grid, houzi.parent);
+        Assert.Same(town.Grid, houzi.parent);
         Assert.Equal(0, houzi.GetSiblingIndex());
         Assert.Equal(-1, houzi.GetComponent<ScrollItem>().endPos.x, 3);
         Assert.Equal(1, gou.endPos.x, 3);
@@ -197,10 +197,10 @@ public class TrayTests : GameTest
         var place = houzi.position;
         Host.TapWorld(town.Back.transform.position);
         Assert.True(Host.RunUntil(() => !SceneContrl.LoadingScene, 10));
-        Assert.Equal(town.Grid, houzi.parent);
+        Assert.Same(town.Grid, houzi.parent);
         Host.TapWorld(town.Door.transform.position);
         Assert.True(Host.RunUntil(() => !SceneContrl.LoadingScene, 10));
-        Assert.Equal(ground, houzi.parent);
+        Assert.Same(ground, houzi.parent);
         AssertNear(place, houzi.position);
     }
 

@@ -53,3 +53,53 @@ public abstract class GameTest : IDisposable
     protected static void AssertNear(Vector3 expected, Vector3 actual, float eps = 0.01f) =>
         Assert.True((expected - actual).magnitude <= eps, $"expected {expected}, got {actual}");
 }
+
+/// <summary>A launched game standing in the example's room, and builders for what the room tests add to it.</summary>
+public abstract class RoomTest : GameTest
+{
+    protected readonly Scenes.Town town;
+    protected readonly Transform room, ground;
+
+    /// <summary>With emptyTray, the tray's characters are put away: their hands would take what is dropped above them.</summary>
+    protected RoomTest(bool emptyTray = true)
+    {
+        town = Scenes.Launch();
+        Host.TapWorld(town.Door.transform.position);
+        Assert.True(Host.RunUntil(() => !SceneContrl.LoadingScene, 10));
+        room = town.Room.transform;
+        ground = room.Find("Ground");
+        if (emptyTray)
+        {
+            town.Character.gameObject.SetActive(false);
+            town.Character2.gameObject.SetActive(false);
+        }
+    }
+
+    /// <summary>Builds as a scene load does, so inspector values are in place before Awake.</summary>
+    protected static void Build(Action build) => Host.Load(build);
+
+    /// <summary>A draggable item: a sprite of w x h pixels with its box, OrderContrl and ModelDrag.</summary>
+    protected static OrderContrl Item(string name, Transform parent, ObjType type, Vector3 position, int w = 50, int h = 50)
+    {
+        var go = Scenes.Make(name, parent, typeof(SpriteRenderer));
+        go.GetComponent<SpriteRenderer>().sprite = Scenes.Art(name, w, h);
+        go.AddComponent<BoxCollider>();
+        go.transform.position = position;
+        var order = go.AddComponent<OrderContrl>();
+        order.type = type;
+        go.AddComponent<ModelDrag>();
+        return order;
+    }
+
+    /// <summary>A container of w x h pixels with its 2D collider, of the given kind.</summary>
+    protected static T Vessel<T>(string name, Transform parent, Vector3 position, int w = 200, int h = 100) where T : Container
+    {
+        var go = Scenes.Make(name, parent, typeof(SpriteRenderer), typeof(BoxCollider2D));
+        go.GetComponent<SpriteRenderer>().sprite = Scenes.Art(name, w, h);
+        go.transform.position = position;
+        go.AddComponent<OrderContrl>().type = ObjType.container;
+        return go.AddComponent<T>();
+    }
+
+    protected static void Drop(OrderContrl item, Vector3 to) => Host.DragWorld(item.position, to - Vector3.up);
+}
