@@ -1,6 +1,7 @@
 // Unity's part of the game's scene, which the engine stand-in cannot load: the objects, names and
 // inspector values the scripts look up, and the wiring the inspector would do. Art is blank.
 using System;
+using System.Linq;
 using DragonBones;
 using UnityEngine;
 using UnityEngine.Events;
@@ -109,16 +110,44 @@ public static class Scenes
     }
 
     /// <summary>A launch as the player sees it: the start screen and intro, then the start button loads the map scene.</summary>
-    public static Town Launch()
+    public static Town Launch(params string[] rooms)
     {
         Town map = null;
-        Host.RegisterScene("Map", () => map = MapScene());
+        Prefabs();
+        Host.RegisterScene("Map", () => map = MapScene(rooms));
         var start = StartScreen();
         Host.RunUntil(() => start.isActiveAndEnabled, 10);
         Host.Click(start.transform.Find("Panel/StartBtn").GetComponent<Button>());
         Host.Step();
         Host.Step();
         return map;
+    }
+
+    /// <summary>The prefabs the scripts load from Resources, as Unity's asset database would give them.</summary>
+    public static void Prefabs()
+    {
+        Host.Prefab("eat", p => p.AddComponent<ParticleSystem>());
+        Host.Prefab("smoke", p => p.AddComponent<ParticleSystem>());
+        FoodPrefab("Prefabs/food", -1);
+        FoodPrefab("Prefabs/Yinliao_1", 19);
+        FoodPrefab("Prefabs/pisa", 20);
+        FoodPrefab("Prefabs/Hanbao1_1", 21);
+        FoodPrefab("Prefabs/Yimian1_1", 22);
+    }
+
+    /// <summary>A dish: its plate sprite and box, with two child sprites (Food draws ids 19 and 21 on the first, 20 and 22 on the second).</summary>
+    static void FoodPrefab(string path, int id)
+    {
+        Host.Prefab(path, p =>
+        {
+            p.AddComponent<SpriteRenderer>().sprite = Art(p.name, 80, 80);
+            p.AddComponent<BoxCollider>();
+            p.AddComponent<OrderContrl>().type = ObjType.food;
+            p.AddComponent<ModelDrag>();
+            p.AddComponent<Food>().FoodId = id;
+            Make("Layer0", p.transform, typeof(SpriteRenderer));
+            Make("Layer1", p.transform, typeof(SpriteRenderer));
+        });
     }
 
     /// <summary>What the map scene's builder hands back.</summary>
@@ -137,16 +166,18 @@ public static class Scenes
 
     /// <summary>
     /// The map scene: SceneContrl with its cameras and panels, "Choice" with a door into one room,
-    /// the room "Bedroom" with its Ground and a back button, and the tray holding one character.
+    /// the room "Bedroom" (and any other rooms named) with its Ground and a back button, and the tray
+    /// holding two characters.
     /// </summary>
-    public static Town MapScene()
+    public static Town MapScene(params string[] rooms)
     {
+        rooms = new[] { "Bedroom" }.Concat(rooms).ToArray();
         var map = new Town();
         Host.Load(() =>
         {
             Make("eat", null, typeof(ParticleSystem));
             Make("Cloth", null, typeof(Cloth));
-            Make("ChangeClothes").SetActive(false);
+            Make("ChangeClothes", null, typeof(ParticleSystem));
             var ui = Make("UICamera", null, typeof(Camera));
             ui.transform.position = new Vector3(0, 0, -10);
 
@@ -188,15 +219,21 @@ public static class Scenes
             Host.Set(map.Sign, "AppName", "sign");
             map.Sign.sprite1 = Art("sign_cn");
             map.Sign.sprite2 = Art("sign_en");
-            map.Door = Clickable("BedroomDoor", map.Choice.transform, new Vector3(3, 0, 1), () => sc.ToScene("Bedroom"));
-
-            map.Room = Make("Bedroom");
-            var ground = Make("Ground", map.Room.transform, typeof(LinearEquation));
-            ground.tag = "Ground";
-            foreach (var x in new[] { -20f, 0f, 20f }) Make("Point", ground.transform).transform.localPosition = new Vector3(x, -3, 0);
-            map.Back = Clickable("BackBtn", map.Room.transform, new Vector3(-7, 4, 1), () => sc.BackScene("Bedroom"));
-            map.Room.SetActive(false);
-            sc.sceneNames = new[] { new SceneName { Name = "Choice", Scene = map.Choice }, new SceneName { Name = "Bedroom", Scene = map.Room } };
+            var names = new System.Collections.Generic.List<SceneName> { new SceneName { Name = "Choice", Scene = map.Choice } };
+            for (int i = 0; i < rooms.Length; i++)
+            {
+                string name = rooms[i];
+                var room = Make(name);
+                var ground = Make("Ground", room.transform, typeof(LinearEquation));
+                ground.tag = "Ground";
+                foreach (var x in new[] { -30f, 0f, 30f }) Make("Point", ground.transform).transform.localPosition = new Vector3(x, -3, 0);
+                var door = Clickable(name + "Door", map.Choice.transform, new Vector3(3 - 2 * i, 0, 1), () => sc.ToScene(name));
+                var back = Clickable("BackBtn", room.transform, new Vector3(-7, 4, 1), () => sc.BackScene(name));
+                room.SetActive(false);
+                names.Add(new SceneName { Name = name, Scene = room });
+                if (i == 0) { map.Room = room; map.Door = door; map.Back = back; }
+            }
+            sc.sceneNames = names.ToArray();
 
             DayAndNightArt(cam.GetComponent<DayandNight>(), map);
             Tray(map, cam.transform);

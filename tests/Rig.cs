@@ -61,12 +61,12 @@ public abstract class RoomTest : GameTest
     protected readonly Transform room, ground;
 
     /// <summary>With emptyTray, the tray's characters are put away: their hands would take what is dropped above them.</summary>
-    protected RoomTest(bool emptyTray = true)
+    protected RoomTest(string roomName = "Bedroom", bool emptyTray = true)
     {
-        town = Scenes.Launch();
-        Host.TapWorld(town.Door.transform.position);
+        town = roomName == "Bedroom" ? Scenes.Launch() : Scenes.Launch(roomName);
+        Host.TapWorld(GameObject.Find(roomName + "Door").transform.position);
         Assert.True(Host.RunUntil(() => !SceneContrl.LoadingScene, 10));
-        room = town.Room.transform;
+        room = GameObject.Find(roomName).transform;
         ground = room.Find("Ground");
         if (emptyTray)
         {
