@@ -191,3 +191,143 @@ public class FoodCombiningTests : RoomTest
         Host.SetTouches((0, TouchPhase.Ended, Host.ScreenOf(new Vector3(3, -0.5f, 0)))); Host.Step();
     }
 }
+
+public class HoldingTests : RoomTest
+{
+    [Fact]
+    public void TheHeadPosesCapsAndMasksAndCarriesFoodAndAHandHoldsAnItem()
+    {
+        OrderContrl kid = null, cap = null, mask = null, bun = null, cup = null;
+        Build(() =>
+        {
+            kid = Scenes.Character("Gou", room);
+            kid.transform.position = new Vector3(0, -1.8f, 0);
+            cap = Item("cap", room, ObjType.cap, new Vector3(-5, -2.75f, 0));
+            cap.cap_ID = 0;
+            mask = Item("mask", room, ObjType.mask, new Vector3(-4, -2.75f, 0));
+            bun = Item("bun", room, ObjType.food, new Vector3(4, -2.75f, 0), 40, 40);
+            cup = Item("cup", room, ObjType.other, new Vector3(5, -2.75f, 0), 40, 40);
+        });
+        Host.Run(0.5f);
+        var head = kid.transform.Find("Head");
+        Vector3 top = head.position + new Vector3(0, 0.4f + 0.5f, 0);
+
+        Drop(cap, top);
+        Host.Run(0.5f);
+        Assert.Same(head, cap.transform.parent);
+        var pose = CapData.GetInstance().AllTransData[0]["Gou"];
+        AssertNear(pose.pos, cap.transform.localPosition);
+        AssertNear(pose.Scale, cap.transform.localScale);
+        Assert.True(GameObject.Find("ChangeClothes"));
+
+        // The mask takes the cap's place, which is let go.
+        Drop(mask, top);
+        Host.Run(0.5f);
+        Assert.Same(head, mask.transform.parent);
+        AssertNear(head.Find("GlassesPos").localPosition, mask.transform.localPosition);
+        Assert.NotSame(head, cap.transform.parent);
+
+        var left = kid.transform.Find("LArm/CLArm");
+        Drop(cup, new Vector3(-1.4f, 0.2f, 0));
+        Host.Run(0.5f);
+        Assert.Same(left, cup.transform.parent);
+        var hand = kid.GetLeftHand();
+        Assert.True(Near(hand.x, cup.position.x) && Near(hand.y, cup.position.y));
+
+        Drop(bun, top);
+        Host.Run(0.5f);
+        Assert.Same(head, bun.transform.parent);
+        Assert.True(Near(head.GetComponent<Collider2D>().bounds.max.y, bun.bounds().min.y));
+    }
+
+    [Fact]
+    public void TheNearHandReachesForADraggedItem()
+    {
+        OrderContrl kid = null, bun = null;
+        Build(() =>
+        {
+            kid = Scenes.Character("Zhu", room);
+            kid.transform.position = new Vector3(0, -1.8f, 0);
+            bun = Item("bun", room, ObjType.food, new Vector3(4, -2.75f, 0), 40, 40);
+        });
+        Host.Run(0.5f);
+        var rightArm = kid.transform.Find("RArm");
+        Vector2 hand = kid.GetRightHand();
+        Host.SetTouches((0, TouchPhase.Began, Host.ScreenOf(bun.position))); Host.Step();
+        Host.SetTouches((0, TouchPhase.Moved, Host.ScreenOf(new Vector3(hand.x + 1.5f, hand.y - 1, 0)))); Host.Step();
+        Host.SetTouches((0, TouchPhase.Stationary, Host.ScreenOf(new Vector3(hand.x + 1.5f, hand.y - 1, 0)))); Host.Step();
+        Assert.Equal(0, rightArm.eulerAngles.z, 3);
+        Host.SetTouches((0, TouchPhase.Moved, Host.ScreenOf(new Vector3(hand.x + 0.3f, hand.y - 1, 0)))); Host.Step();
+        for (int i = 0; i < 8; i++) { Host.SetTouches((0, TouchPhase.Stationary, Host.ScreenOf(new Vector3(hand.x + 0.3f, hand.y - 1, 0)))); Host.Step(); }
+        Assert.True(rightArm.eulerAngles.z > 5 && rightArm.eulerAngles.z <= 15.01f);
+        Assert.Equal(0, kid.transform.Find("LArm").eulerAngles.z, 3);
+        Host.SetTouches((0, TouchPhase.Ended, Host.ScreenOf(new Vector3(hand.x + 0.3f, hand.y - 1, 0)))); Host.Step();
+    }
+}
+
+public class SpawnerTests : RoomTest
+{
+    [Fact]
+    public void AHolderKeepsOneCloneAndRespawnsItOnceTaken()
+    {
+        ObjController holder = null;
+        Build(() =>
+        {
+            holder = Scenes.Make("Pingguo", room).AddComponent<ObjController>();
+            holder.transform.position = new Vector3(-3, -1, 0);
+            holder.FoodID = 7;
+            holder.Sorting = false;
+            Host.Set(holder, "Prefabs", Resources.Load<GameObject>("Prefabs/food"));
+            Host.Set(holder, "sprite", Scenes.Art("apple", 40, 40));
+            Host.Set(holder, "LargePattern", true);
+        });
+        Host.Step();
+        var first = holder.clone;
+        Assert.Same(holder.transform, first.transform.parent);
+        Assert.Equal("pingguo", first.name);
+        Assert.Equal(7, first.GetComponent<Food>().FoodId);
+        Assert.Equal("apple", first.GetComponent<SpriteRenderer>().sprite.name);
+        var eat = GameObject.Find("eat").GetComponent<ParticleSystem>();
+
+        Drop(first.GetComponent<OrderContrl>(), new Vector3(2, 0, 0));
+        Host.Step();
+        var second = holder.clone;
+        Assert.NotSame(first, second);
+        Assert.Same(holder.transform, second.transform.parent);
+        Assert.False(eat.isPlaying);
+
+        Drop(second.GetComponent<OrderContrl>(), new Vector3(4, 0, 0));
+        Host.Run(0.5f);
+        Assert.Null(holder.clone);
+        Host.Run(0.6f);
+        Assert.NotNull(holder.clone);
+        Assert.True(eat.isPlaying);
+        AssertNear(holder.clone.transform.position, eat.transform.position);
+    }
+
+    [Fact]
+    public void ATouchOnAFoodMakerSpawnsAnItemThatIsDraggedAtOnce()
+    {
+        MakeFood maker = null;
+        Build(() =>
+        {
+            maker = Scenes.Make("Maker", room, typeof(SpriteRenderer), typeof(BoxCollider)).AddComponent<MakeFood>();
+            maker.GetComponent<SpriteRenderer>().sprite = Scenes.Art("maker", 100, 100);
+            maker.transform.position = new Vector3(-2, 0, 0.5f);
+            maker.Prefab = Resources.Load<GameObject>("Prefabs/food");
+            maker.sprite = Scenes.Art("noodle", 60, 60);
+            Host.Set(maker, "Foodname", "noodle");
+        });
+        Host.Step();
+        Host.SetTouches((0, TouchPhase.Began, Host.ScreenOf(maker.transform.position))); Host.Step();
+        var made = Object.FindObjectsOfType<OrderContrl>().Single(o => o.name == "noodle");
+        Assert.Equal("noodle", made.Sr.sprite.name);
+        Assert.Equal(9, made.gameObject.layer);
+        Host.SetTouches((0, TouchPhase.Moved, Host.ScreenOf(new Vector3(2, 1, 0)))); Host.Step();
+        Assert.True(Near(2, made.position.x) && Near(2, made.position.y));
+        Host.SetTouches((0, TouchPhase.Ended, Host.ScreenOf(new Vector3(2, 1, 0)))); Host.Step();
+        Host.Run(2);
+        Assert.Same(ground, made.transform.parent);
+        Assert.Equal(0, made.gameObject.layer);
+    }
+}
