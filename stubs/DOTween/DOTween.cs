@@ -149,7 +149,9 @@ namespace DG.Tweening
             {
                 if (t.killed) { tweens.Remove(t); continue; }
                 if (t.TargetGone) { t.killed = true; tweens.Remove(t); continue; }
-                if (t.playing && !t.completed && t.Advance(dt)) t.Complete();
+                // As DOTween's safe mode does, an error in one tween's callback is logged and the others go on.
+                try { if (t.playing && !t.completed && t.Advance(dt)) t.Complete(); }
+                catch (Exception e) { Debug.LogException(e); }
             }
         }
     }
