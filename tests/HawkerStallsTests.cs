@@ -42,7 +42,7 @@ public class HawkerStallsTests : HawkerStallsTest
         var pots = new[] { "ss/Pai2_21/shousi", "ship/desk/zhongcan", "hb/Pai3_1/hanbao", "td/Pai4_2/bingqilin" }.Select(Stall).ToArray();
         Host.Run(0.1f);
         Assert.Equal("dj", pots[0].animation.lastAnimationName);
-        Assert.Null(pots[1].animation.lastAnimationName);
+        Assert.Empty(pots[1].animation.lastAnimationName);
         Host.Run(1.5f);
         Assert.Equal("dj", pots[1].animation.lastAnimationName);
         Assert.Equal("hd", pots[0].animation.lastAnimationName);

@@ -283,3 +283,136 @@ public class WarehouseTests : RoomTest
         Assert.Equal(3, car.localPosition.x, 2);
     }
 }
+
+public class SunshineRestaurantTests : RoomTest
+{
+    UnityArmatureComponent door;
+    SpriteRenderer windows, shadow;
+    public SunshineRestaurantTests() : base("SunshineRestaurant")
+    {
+        Build(() =>
+        {
+            door = Tappable("door2", room, new Vector3(6, 0, 1));
+            Button3D("Yang_wu_49", room, new Vector3(-6, 2, 1));
+            windows = Sprite("Yang_wu_46", room.Find("Yang_wu_49"), Vector3.zero);
+            shadow = Sprite("Yang_wu_31", Scenes.Make("Yang_wu_30", room).transform, Vector3.zero);
+            Scenes.Make("YinFu3", room, typeof(ParticleSystem));
+            var fountains = Scenes.Make("fountain", room).transform;
+            for (int i = 0; i < 3; i++)
+            {
+                var f = Tappable("f" + i, fountains, new Vector3(-3 + i, -1, 1));
+                Scenes.Make("spray", f.transform, typeof(ParticleSystem));
+            }
+            Button3D("OpenDoor", room, new Vector3(4, 0, 1)).gameObject.SetActive(false);
+            Tappable("Lighta", room, new Vector3(-6, 4, 1));
+            Tappable("Lighta2", room, new Vector3(-4, 4, 1));
+            Tappable("Lightb", room, new Vector3(-2, 4, 1));
+            Tappable("Lightb2", room, new Vector3(0, 4, 1));
+            Tappable("Vessels/Yang_wu_8 (2)/3gezhutai (1)", room, new Vector3(2, 4, 1));
+            Tappable("Vessels/Yang_wu_8/3gezhutai (1)", room, new Vector3(3, 4, 1));
+            Tappable("Vessels/Yang_wu_8 (1)/3gezhutai", room, new Vector3(4, 4, 1));
+            var events = room.gameObject.AddComponent<SunshineRestaurantEvents>();
+            Host.Set(events, "Windows", new List<Sprite>(Scenes.Arts("window", 3)));
+            Host.Set(events, "WindowsShadow", new List<Sprite>(Scenes.Arts("shadow", 4)));
+        });
+        Host.Step();
+    }
+
+    [Fact]
+    public void TheDoorSendsTheFountainsAwayWindowsCycleAndBringThemBackAndLampsDimTheRoom()
+    {
+        var fountains = room.Find("fountain");
+        Host.TapWorld(door.transform.position);
+        Host.Run(1.1f);
+        Assert.False(door.gameObject.activeSelf);
+        var open = room.Find("OpenDoor");
+        Assert.True(open.gameObject.activeSelf);
+        Host.TapWorld(open.position);
+        Assert.True(door.gameObject.activeSelf);
+        Host.Run(1.1f);
+        Assert.False(open.gameObject.activeSelf);
+        Assert.Equal("shadow3", shadow.sprite.name);
+        Assert.Equal("hd", door.animation.lastAnimationName);
+        Host.Run(1.1f);
+        Assert.All(fountains.Cast<Transform>(), f => Assert.False(f.gameObject.activeSelf));
+
+        var window = room.Find("Yang_wu_49").position;
+        Host.TapWorld(window);
+        Host.Run(0.35f);
+        Assert.Equal("window1", windows.sprite.name);
+        Assert.Equal("shadow1", shadow.sprite.name);
+        Host.TapWorld(window);
+        Host.Run(1);
+        Assert.Equal("window2", windows.sprite.name);
+        Assert.All(fountains.Cast<Transform>(), f => Assert.True(f.gameObject.activeSelf));
+        Assert.True(fountains.GetChild(2).GetComponentInChildren<ParticleSystem>().isPlaying);
+        Assert.True(AudionManager.GetInstance().GetComponents<AudioSource>()[1].isPlaying);
+        Host.Run(1.2f);
+        Assert.Equal("dj_hd", fountains.GetChild(0).GetComponent<UnityArmatureComponent>().animation.lastAnimationName);
+
+        DayandNight.SkyState = 1;
+        var lamp = room.Find("Lighta").GetComponent<UnityArmatureComponent>();
+        float before = SceneContrl.NowLuminance;
+        Host.TapWorld(lamp.transform.position);
+        Assert.Equal(before - 0.1f, SceneContrl.NowLuminance, 4);
+        Assert.Equal("ximo", lamp.animation.lastAnimationName);
+        Host.Run(0.6f);
+        Assert.Equal(1 - SceneContrl.NowLuminance, town.Camera.transform.Find("Light").GetComponent<SpriteRenderer>().color.a, 3);
+        Host.Run(0.6f);
+        Host.TapWorld(lamp.transform.position);
+        Assert.Equal(before, SceneContrl.NowLuminance, 4);
+        Assert.Equal("dj", lamp.animation.lastAnimationName);
+
+        var candles = room.Find("Vessels/Yang_wu_8/3gezhutai (1)").GetComponent<UnityArmatureComponent>();
+        Host.TapWorld(candles.transform.position);
+        Host.Run(1.1f);
+        Assert.Equal("mo", candles.animation.lastAnimationName);
+        Host.TapWorld(candles.transform.position);
+        Host.Run(1.1f);
+        Assert.Equal("hd", candles.animation.lastAnimationName);
+    }
+}
+
+public class DayAndNightTests : GameTest
+{
+    [Fact]
+    public void SwitchesFlipDayAndNightAndTheOverlayFollowsTheLuminance()
+    {
+        var town = Scenes.Launch();
+        var dn = town.Camera.GetComponent<DayandNight>();
+        var dark = town.Camera.transform.Find("Light").GetComponent<SpriteRenderer>();
+        var choice = town.Choice.transform;
+        var sky = Scenes.Clickable("SkySwitch", choice, new Vector3(-2, 3, 1), dn.LightSwitch_Choice);
+        Host.TapWorld(sky.transform.position);
+        Assert.Equal(1, DayandNight.SkyState);
+        Assert.False(choice.Find("SunAndMoon/Sun").gameObject.activeSelf);
+        Assert.True(choice.Find("SunAndMoon/Moon").gameObject.activeSelf);
+        Assert.Equal("cloud_night", choice.Find("Cloud").GetComponent<SpriteRenderer>().sprite.name);
+        Host.Run(0.6f);
+        Assert.Equal(0, choice.Find("BG_Day").GetComponent<SpriteRenderer>().color.a, 3);
+        Assert.Equal(1, choice.Find("Light1").GetComponent<SpriteRenderer>().color.a, 3);
+        Assert.Equal(0.1f, dark.color.a, 3);
+
+        // Night carries into the room; its lamps change the luminance.
+        Host.TapWorld(town.Door.transform.position);
+        Assert.True(Host.RunUntil(() => !SceneContrl.LoadingScene, 10));
+        Host.Run(0.2f);
+        var room = town.Room.transform;
+        Assert.Equal(0, room.Find("BG_Day").GetComponent<SpriteRenderer>().color.a, 3);
+        Assert.Equal(1, room.Find("BG_Night2").GetComponent<SpriteRenderer>().color.a, 3);
+        Assert.Equal(0, dark.color.a, 3);
+        var lamp = new GameObject("Lamp");
+        dn.LightSwitch_2(lamp);
+        Host.Run(0.6f);
+        Assert.Equal(0.75f, SceneContrl.NowLuminance, 4);
+        Assert.Equal(0.25f, dark.color.a, 3);
+        dn.LightSwitch_5(lamp);
+        dn.LightSwitch_7(lamp);
+        Assert.Equal(0.778f, SceneContrl.NowLuminance, 4);
+        dn.SkySwitch_BedRoom();
+        Host.Run(0.6f);
+        Assert.Equal(0, dark.color.a, 3);
+        Assert.Equal(1, room.Find("BG_Day2").GetComponent<SpriteRenderer>().color.a, 3);
+        Assert.True(AudionManager.GetInstance().GetComponents<AudioSource>()[29].isPlaying);
+    }
+}

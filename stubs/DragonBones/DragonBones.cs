@@ -29,7 +29,7 @@ namespace DragonBones
     public class Animation
     {
         internal AnimationState current;
-        public string lastAnimationName => current?.name;
+        public string lastAnimationName => current?.name ?? "";
         public AnimationState lastAnimationState => current;
 
         public AnimationState Play(string animationName = null, int playTimes = -1) => Start(animationName, playTimes, 0, false);
