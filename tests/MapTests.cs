@@ -298,7 +298,7 @@ public class CameraTests : GameTest
         var shake = ShakeCamera.GetInstance();
         shake.isShake = true;
         float furthest = 0;
-        for (int i = 0; i < 30; i++) { Host.Step(); furthest = Mathf.Max(furthest, Vector3.Distance(cam.position, new Vector3(0, 0, -10))); }
+        for (int i = 0; i < 30; i++) { Host.Step(); furthest = System.Math.Max(furthest, Vector3.Distance(cam.position, new Vector3(0, 0, -10))); }
         Assert.True(furthest > 0 && furthest <= 1 / 3f + 1e-4f);
         Host.Run(1);
         Assert.Null(town.Camera.GetComponent<ShakeCamera>());

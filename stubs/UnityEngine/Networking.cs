@@ -29,13 +29,12 @@ namespace UnityEngine.Networking
     public class UnityWebRequest : IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
-        public string url { get; }
+        readonly string url;
         public DownloadHandler downloadHandler { get; }
         public bool isDone { get; private set; }
         public bool isNetworkError { get; private set; }
         public bool isHttpError { get; private set; }
         public string error { get; private set; }
-        public long responseCode { get; private set; }
 
         internal UnityWebRequest(string url, DownloadHandler handler) { this.url = url; downloadHandler = handler; }
         public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, new DownloadHandler());
@@ -52,9 +51,8 @@ namespace UnityEngine.Networking
             {
                 using (var response = await client.GetAsync(Rewrite(url)))
                 {
-                    responseCode = (long)response.StatusCode;
                     downloadHandler.bytes = await response.Content.ReadAsByteArrayAsync();
-                    if (!response.IsSuccessStatusCode) { isHttpError = true; error = "HTTP/1.1 " + responseCode; }
+                    if (!response.IsSuccessStatusCode) { isHttpError = true; error = "HTTP/1.1 " + (int)response.StatusCode; }
                 }
             }
             catch (Exception e) { isNetworkError = true; error = e.GetBaseException().Message; }

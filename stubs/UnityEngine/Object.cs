@@ -86,7 +86,6 @@ namespace UnityEngine
             activeSelfValue = value;
             if (before != activeInHierarchy) World.Activation(this, !before);
         }
-        public bool CompareTag(string t) => tag == t;
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type)
@@ -145,7 +144,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive = false) => transform.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => transform.GetComponentInParent<T>();
-        public bool CompareTag(string t) => m_GameObject.tag == t;
     }
 
     public class Behaviour : Component
@@ -182,7 +180,6 @@ namespace UnityEngine
         }
         public void StopCoroutine(IEnumerator routine) => World.StopCoroutines(c => c.owner == this && c.routine == routine);
         public void StopCoroutine(Coroutine routine) => World.StopCoroutines(c => c == routine);
-        public void StopAllCoroutines() => World.StopCoroutines(c => c.owner == this);
         public void Invoke(string methodName, float time) => World.Invoke(this, methodName, time);
     }
 

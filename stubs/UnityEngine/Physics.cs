@@ -121,16 +121,12 @@ namespace UnityEngine
         public Collider collider { get; internal set; }
         public Vector3 point { get; internal set; }
         public float distance { get; internal set; }
-        public Transform transform => collider?.transform;
     }
 
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
         public float distance { get; internal set; }
-        public Transform transform => collider?.transform;
-        public static implicit operator bool(RaycastHit2D h) => h.collider != null;
     }
 
     public static class Physics
@@ -181,7 +177,7 @@ namespace UnityEngine
             var hits = new List<RaycastHit2D>();
             foreach (var c in Colliders())
             {
-                if (c.ContainsPoint(origin)) { hits.Add(new RaycastHit2D { collider = c, point = origin, distance = 0 }); continue; }
+                if (c.ContainsPoint(origin)) { hits.Add(new RaycastHit2D { collider = c, distance = 0 }); continue; }
                 var pts = c.WorldPoints();
                 float best = float.MaxValue;
                 int n = c.Closed ? pts.Count : pts.Count - 1;
@@ -194,7 +190,7 @@ namespace UnityEngine
                     float t = (w.x * e.y - w.y * e.x) / den, u = (w.x * dir.y - w.y * dir.x) / den;
                     if (t >= 0 && u >= 0 && u <= 1 && t < best) best = t;
                 }
-                if (best < float.MaxValue) hits.Add(new RaycastHit2D { collider = c, point = origin + dir * best, distance = best });
+                if (best < float.MaxValue) hits.Add(new RaycastHit2D { collider = c, distance = best });
             }
             return hits.OrderBy(h => h.distance).ToArray();
         }

@@ -82,7 +82,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => Set(key, value);
         public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static void SetString(string key, string value) => Set(key, value);
-        public static bool HasKey(string key) => values.ContainsKey(key);
     }
 
     public class TextAsset : Object

@@ -23,10 +23,9 @@ namespace UnityEngine
         public Rect rect { get; private set; }
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; } = 100;
-        public Texture2D texture { get; private set; }
         /// <summary>pivot is normalized, as Sprite.Create takes it.</summary>
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100) =>
-            new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit };
+            new Sprite { rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit };
         /// <summary>Local bounds of the sprite around its pivot, in world units.</summary>
         internal Bounds localBounds
         {
@@ -40,8 +39,7 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Material(Shader shader) { this.shader = shader; }
-        public Shader shader { get; }
+        public Material(Shader shader) { }
     }
 
     public class Shader : Object
@@ -100,7 +98,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize { get; set; } = 5;
-        public bool orthographic { get; set; } = true;
         public float nearClipPlane { get; set; } = 0.3f;
         public float aspect => Screen.width / (float)Screen.height;
 

@@ -6,8 +6,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum Space { World, Self }
-
     public class Transform : Component, IEnumerable
     {
         internal Transform parentTransform;
@@ -41,16 +39,12 @@ namespace UnityEngine
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => parentTransform == null ? m_LocalScale : Vector3.Scale(parentTransform.lossyScale, m_LocalScale);
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 forward => rotation * Vector3.forward;
 
         public Vector3 TransformPoint(Vector3 p) => parentTransform == null ? ToParent(p) : parentTransform.TransformPoint(ToParent(p));
         public Vector3 InverseTransformPoint(Vector3 p) => FromParent(parentTransform == null ? p : parentTransform.InverseTransformPoint(p));
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public void Translate(Vector3 translation) => Translate(translation, Space.Self);
-        public void Translate(Vector3 translation, Space relativeTo) =>
-            position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
+        /// <summary>In local space: along the object's own axes.</summary>
+        public void Translate(Vector3 translation) => position += TransformDirection(translation);
 
         public Transform parent { get => parentTransform; set => SetParent(value); }
         public Transform root { get { var t = this; while (t.parentTransform != null) t = t.parentTransform; return t; } }
@@ -65,7 +59,6 @@ namespace UnityEngine
             list.Insert(System.Math.Max(0, System.Math.Min(index, list.Count)), this);
         }
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
         public bool IsChildOf(Transform parent)
         {
             for (var t = this; t != null; t = t.parentTransform) if (t == parent) return true;
