@@ -9,16 +9,10 @@ using static Scenes;
 public static class Rooms
 {
     /// <summary>An armature that is tapped through its ModelButton.</summary>
-    public static UnityArmatureComponent Tappable(string path, Transform parent, Vector3 position)
-    {
-        Transform t = parent;
-        foreach (var part in path.Split('/')) t = t.Find(part) ?? Make(part, t).transform;
-        t.gameObject.AddComponent<UnityArmatureComponent>();
-        t.gameObject.AddComponent<ModelButton>();
-        t.position = position;
-        return t.GetComponent<UnityArmatureComponent>();
-    }
+    public static UnityArmatureComponent Tappable(string path, Transform parent, Vector3 position) =>
+        Button3D(path, parent, position).gameObject.AddComponent<UnityArmatureComponent>();
 
+    /// <summary>A ModelButton at the end of a path of children, made as needed.</summary>
     public static ModelButton Button3D(string path, Transform parent, Vector3 position)
     {
         Transform t = parent;
