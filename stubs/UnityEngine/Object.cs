@@ -46,7 +46,7 @@ namespace UnityEngine
         }
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object =>
-            World.ActiveObjects().SelectMany(g => g.components.Where(c => !c.destroyed).OfType<T>().Concat(g is T t ? new[] { t } : new T[0])).ToArray();
+            World.ActiveObjects().SelectMany(g => g.components.Where(c => !c.destroyed).OfType<T>()).ToArray();
     }
 
     public sealed class GameObject : Object
