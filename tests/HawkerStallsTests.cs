@@ -6,7 +6,6 @@ using Xunit;
 /// <summary>The hawker stalls room with its minigames, entered from the map.</summary>
 public abstract class HawkerStallsTest : RoomTest
 {
-    protected HawkerStallsEvents stalls;
     protected Transform games, dishes;
 
     protected HawkerStallsTest() : base("HawkerStalls")
@@ -14,8 +13,7 @@ public abstract class HawkerStallsTest : RoomTest
         Build(() =>
         {
             dishes = Scenes.Make("dishes", room).transform;
-            dishes.position = new Vector3(0, 0, 0);
-            stalls = Rooms.HawkerStalls(room, town.Camera, dishes);
+            Rooms.HawkerStalls(room, town.Camera, dishes);
         });
         games = town.Camera.transform.Find("GameCamera");
         Host.Step();

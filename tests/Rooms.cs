@@ -34,7 +34,7 @@ public static class Rooms
     /// cooking minigames in the order the stalls open them (burger, cake, noodles, sushi), its two
     /// particle effects, and the "box" that covers the room while a minigame is open.
     /// </summary>
-    public static HawkerStallsEvents HawkerStalls(Transform room, Camera camera, Transform dishes)
+    public static void HawkerStalls(Transform room, Camera camera, Transform dishes)
     {
         var games = Make("GameCamera", camera.transform).transform;
         games.localPosition = new Vector3(0, 0, 5);
@@ -58,7 +58,6 @@ public static class Rooms
         Tappable("hb/Pai3_1/hanbao", room, new Vector3(0, 1, 2));
         Tappable("td/Pai4_2/bingqilin", room, new Vector3(3, 1, 2));
         Tappable("da_you_shu", room, new Vector3(6, 1, 2));
-        return stalls;
     }
 
     static Transform Game<T>(string name, Transform games) where T : Component

@@ -107,10 +107,10 @@ namespace UnityEngine
         {
             if (registered.TryGetValue(path, out var o) && o is T t) return t;
             string baseName = Path.Combine(folder, path);
-            if (typeof(T) == typeof(TextAsset) || typeof(T) == typeof(Object))
+            if (typeof(T) == typeof(TextAsset))
                 foreach (var ext in new[] { ".txt", ".json", ".bytes" })
                     if (File.Exists(baseName + ext)) return (T)(Object)new TextAsset(File.ReadAllText(baseName + ext)) { name = Path.GetFileName(path) };
-            if ((typeof(T) == typeof(Sprite) || typeof(T) == typeof(Object)) && File.Exists(baseName + ".png")) return (T)(Object)LoadSprite(baseName + ".png");
+            if (typeof(T) == typeof(Sprite) && File.Exists(baseName + ".png")) return (T)(Object)LoadSprite(baseName + ".png");
             return null;
         }
         public static T[] LoadAll<T>(string path) where T : Object
