@@ -359,10 +359,10 @@ public static class Scenes
         var go = Make(name, parent, typeof(RectTransform), typeof(BoxCollider), typeof(AudioSource));
         go.GetComponent<RectTransform>().sizeDelta = new Vector2(2, 3);
         go.GetComponent<BoxCollider>().size = new Vector3(1.6f, 2.4f, 0.2f);
-        var order = go.AddComponent<OrderContrl>();
-        order.type = ObjType.human;
         go.AddComponent<ModelDrag>();
         go.AddComponent<ScrollItem>();
+        var order = go.AddComponent<OrderContrl>();
+        order.type = ObjType.human;
         go.AddComponent<character>();
         order.drag = go.GetComponent<ModelDrag>();
         var t = go.transform;

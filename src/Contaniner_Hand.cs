@@ -29,14 +29,16 @@ public class Contaniner_Hand : Container
 			Debug.LogError("出现未知重大问题" + name + orderContrl + MyselfOrder);
 			return;
 		}
-		// Never takes its own character, nor an item that has just left this hand.
-		if (ComeIntypes.Contains(orderContrl.type) && LastParent != transform && !orderContrl.LastParents.Contains(transform) && Human != orderContrl)
+		Vector3 hand = isLeftHand ? Human.GetLeftHand() : Human.GetRightHand();
+		// Never takes its own character, an item that has just left this hand, nor one farther than
+		// Judge_Distance from the hand point.
+		if (ComeIntypes.Contains(orderContrl.type) && LastParent != transform && !orderContrl.LastParents.Contains(transform) &&
+		    Vector2.Distance(orderContrl.position, hand) < Judge_Distance && Human != orderContrl)
 		{
 			// The item held before is let go.
 			ChildOrder?.SetVessels("Contaniner_Hand  " + name);
 			orderContrl.SetParent(transform);
 			orderContrl.SetLastParent(transform);
-			Vector3 hand = isLeftHand ? Human.GetLeftHand() : Human.GetRightHand();
 			orderContrl.FalledTween = orderContrl.transform.DOMove(new Vector3(hand.x, hand.y, orderContrl.position.z), 0.3f);
 			ChildOrder = orderContrl;
 			orderContrl.FalledTween.OnComplete(() => { ComeCompletedEvents.Invoke(); });

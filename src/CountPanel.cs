@@ -25,6 +25,8 @@ public class CountPanel : MonoBehaviour
 
 	private void OnEnable()
 	{
+		// Shown with an ad, so Update closes the panel once that ad closes or fails.
+		PlayedAds = true;
 		// Delayed so TimeManager's count is current when the panel is shown.
 		Invoke(nameof(InIt),0.03f);
 	}

@@ -116,7 +116,7 @@ public class DiningroomEvents : MonoBehaviour
                     state++;
                     print(state);
                     if (state == 4) { rainbow_1.DOFade(1f, 0.3f).OnComplete(()=>rainbow_2.gameObject.SetActive(true)); AudionManager.GetInstance().PlaySound(2, true); }
-                    AudionManager.GetInstance().PlaySound(1, true, false);
+                    AudionManager.GetInstance().PlaySound(1, true, true);
                 }
                 if (eventObject.animationState.name == "dj_xiaoshi")
                 {

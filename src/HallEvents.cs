@@ -276,7 +276,7 @@ public class HallEvents : MonoBehaviour
         }
         else
         {
-            AudionManager.GetInstance().PlaySound(9, true, false);
+            AudionManager.GetInstance().PlaySound(9, true, true);
             BGSource.Pause();
         }
     }

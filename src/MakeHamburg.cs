@@ -100,9 +100,10 @@ public class MakeHamburg : MonoBehaviour
                 button.DOLocalMoveX(14, 0.6f).onComplete += () =>
                   {
                       // Count is read when the tween ends, after the increment below, so this
-                      // shows the next layer's sprite; after the last layer it wraps to the first,
-                      // as close restores it.
-                      hamburgItem.sr.sprite = sprites[Count % sprites.Count];
+                      // shows the next layer's sprite; after the last layer the button stays away
+                      // until close brings it back with the first.
+                      if (Count == sprites.Count) return;
+                      hamburgItem.sr.sprite = sprites[Count];
                       hamburgItem.transform.localPosition = hamburgItem.localpos;
                       hamburgItem.gameObject.SetActive(true);
                       button.DOLocalMoveX(5, 0.7f);

@@ -138,13 +138,13 @@ public class MakeMask : MonoBehaviour
                         // s of a click keeps the earlier value.
                         Index2 = index;
                     }); 
+                    for (int a = 0; a < buttons2.Count; a++)
+                    {
+                        Color c = Color.white * (buttons2[a] == button.image ? 1 : 0.8f);
+                        c.a = 1;
+                        buttons2[a].color = c;
+                    }
                 });
-            for (int a = 0; a < buttons2.Count; a++)
-            {
-                Color c = Color.white * (buttons2[a] == button.image ? 1 : 0.8f);
-                c.a = 1;
-                buttons2[a].color = c;
-            }
         }
         for (int i = 0; i < Viewport.GetChild(2).childCount; i++)
         {

@@ -80,8 +80,8 @@ public class character : MonoBehaviour
 
         }
 
-        // Only a Canceled phase straightens the limbs and releases the finger.
-        if (Util.CommonUtil.TouchState(FingerID) == 5)     //手指id的状态是取消吗
+        // An Ended phase (TouchState 4) straightens the limbs and releases the finger.
+        if (Util.CommonUtil.TouchState(FingerID) == 4)     //手指id的状态是结束吗
         {
             LeftHand.localEulerAngles = -Vector3.zero;
             LeftLeg.localEulerAngles = -Vector3.zero;

@@ -228,10 +228,10 @@ public class HoldingTests : RoomTest
         Assert.NotSame(head, cap.transform.parent);
 
         var left = kid.transform.Find("LArm/CLArm");
-        Drop(cup, new Vector3(-1.4f, 0.2f, 0));
+        var hand = kid.GetLeftHand();
+        Drop(cup, hand);
         Host.Run(0.5f);
         Assert.Same(left, cup.transform.parent);
-        var hand = kid.GetLeftHand();
         Assert.True(Near(hand.x, cup.position.x) && Near(hand.y, cup.position.y));
 
         Drop(bun, top);

@@ -85,6 +85,8 @@ public class DiningroomTests : RoomTest
         Host.Run(1.1f);
         Assert.False(fountains[0].transform.GetChild(0).gameObject.activeSelf);
         Assert.False(rainbow.activeSelf);
+        // Three fountains are still on, so their sound goes on.
+        Assert.True(AudionManager.GetInstance().GetComponents<AudioSource>()[1].isPlaying);
 
         OrderContrl box = null;
         Build(() => box = Item("box", room, ObjType.other, new Vector3(-6, -2.75f, 0)));
@@ -222,6 +224,7 @@ public class HallTests : RoomTest
         Assert.Equal(-3, room.Find("stage").localPosition.y, 3);
         Assert.Equal(0.2f, room.Find("Canvas/Panel").GetComponent<Image>().color.a, 3);
         Host.Run(2);
+        Assert.True(sounds[9].isPlaying);
         var a = GameObject.Find("musical_instrument_a").transform;
         Host.TapWorld(a.position);
         Assert.True(sounds[14].isPlaying);

@@ -163,6 +163,9 @@ public class BurgerTests : HawkerStallsTest
             Assert.Equal(1, layers.GetChild(i).GetComponent<SpriteRenderer>().color.a, 3);
             Assert.Equal(1.84f + 0.5f * (i + 1), bun.localPosition.y, 3);
         }
+        // After the last layer the button stays away until the game closes.
+        MouseDrag(item.transform, bun.position);
+        Assert.Equal(14, item.transform.parent.localPosition.x, 3);
         var burger = Dish(o => o.Sr && o.Sr.sprite && o.Sr.sprite.name == "burger");
         Host.Run(2.5f);
         Assert.False(game.gameObject.activeSelf);

@@ -57,6 +57,8 @@ public class FreePlayTests : GameTest
     {
         Host.TapWorld(town.Door.transform.position);
         Assert.True(Host.RunUntil(() => !SceneContrl.LoadingScene, 10));
+        // The player closes the interstitial the idle timer has put up meanwhile.
+        GarteviaAds.Instance.CloseInterstitial();
     }
     static void Leave(Scenes.Town town)
     {
@@ -76,11 +78,14 @@ public class FreePlayTests : GameTest
             Enter(town);
             Assert.Equal(left, TimeManager.GetInstance().GetCount());
             Assert.False(TouchItem.CantClick);
-            Leave(town);
+            Host.TapWorld(town.Back.transform.position);
+            Host.Run(1);
             Assert.True(sc.CountPanel.activeSelf);
-            Host.Run(0.1f);
             Assert.Equal(panel.sprites_num[2 - left], panel.Srs_num[0].sprite);
-            sc.CountPanel.SetActive(false);
+            GarteviaAds.Instance.CloseInterstitial();
+            Host.Run(0.1f);
+            Assert.False(sc.CountPanel.activeSelf);
+            Assert.True(Host.RunUntil(() => !SceneContrl.LoadingScene, 10));
         }
 
         Host.TapWorld(town.Door.transform.position);
@@ -190,6 +195,8 @@ public class TrayTests : GameTest
         Assert.Equal(0, houzi.GetSiblingIndex());
         Assert.Equal(-1, houzi.GetComponent<ScrollItem>().endPos.x, 3);
         Assert.Equal(1, gou.endPos.x, 3);
+        Host.Run(1);
+        AssertNear(new Vector3(-1, -1, 0), houzi.localPosition);
 
         // Left in the room, it is there again when the room is entered again.
         Host.DragWorld(houzi.position, houzi.position + new Vector3(2, 4, 0));

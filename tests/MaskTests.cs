@@ -78,6 +78,7 @@ public class MaskTests : RoomTest
         Host.Run(0.45f);
         Host.Click(Choice(1, 0));
         Host.Run(0.7f);
+        Assert.Equal(Color.white, Choice(1, 0).image.color);
         Assert.Equal("part4", parts.Find("Mian_w_6").GetComponent<SpriteRenderer>().sprite.name);
 
         Host.Click(Tab("Image"));

@@ -101,6 +101,12 @@ public class ContainerRuleTests : RoomTest
         Host.Run(1);
         Assert.Equal(330, kid.transform.Find("LLeg").eulerAngles.z, 1);
         Assert.Equal(30, kid.transform.Find("RLeg").eulerAngles.z, 1);
+        // Dragged out and back in, it sits again once the finger is up.
+        Drop(kid, new Vector3(0, 0, 0));
+        Host.Run(1);
+        Drop(kid, new Vector3(4, 0, 0));
+        Host.Run(1);
+        Assert.Equal(330, kid.transform.Find("LLeg").eulerAngles.z, 1);
         Drop(kid2, new Vector3(-4, 0, 0));
         Host.Run(0.5f);
         Assert.Same(bed.transform, kid2.transform.parent);

@@ -60,19 +60,13 @@ public abstract class RoomTest : GameTest
     protected readonly Scenes.Town town;
     protected readonly Transform room, ground;
 
-    /// <summary>With emptyTray, the tray's characters are put away: their hands would take what is dropped above them.</summary>
-    protected RoomTest(string roomName = "Bedroom", bool emptyTray = true)
+    protected RoomTest(string roomName = "Bedroom")
     {
         town = roomName == "Bedroom" ? Scenes.Launch() : Scenes.Launch(roomName);
         Host.TapWorld(GameObject.Find(roomName + "Door").transform.position);
         Assert.True(Host.RunUntil(() => !SceneContrl.LoadingScene, 10));
         room = GameObject.Find(roomName).transform;
         ground = room.Find("Ground");
-        if (emptyTray)
-        {
-            town.Character.gameObject.SetActive(false);
-            town.Character2.gameObject.SetActive(false);
-        }
     }
 
     /// <summary>Builds as a scene load does, so inspector values are in place before Awake.</summary>

@@ -65,10 +65,13 @@ public class RecommendedAppTests : GameTest
 
         Host.Reset();
         Host.SetIdentifier("com.example.unknown");
-        Scenes.StartScreen();
+        start = Scenes.StartScreen();
         Host.Step();
         Debug.unityLogger.logEnabled = true;
         Assert.True(Host.RunUntil(() => Host.Logs.Any(l => l.message.Contains("isHttpErrorTrue")), 10));
+        // A tap on an empty item opens nothing.
+        Host.Click(start.Apps[0].GetComponent<Button>());
+        Assert.Empty(Host.AndroidCalls);
     }
 }
 

@@ -33,7 +33,7 @@ namespace UnityEngine
         static bool IsContainer(Type t) => t.IsArray || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
             || typeof(UnityEventBase).IsAssignableFrom(t) || (t.IsClass && !typeof(Object).IsAssignableFrom(t) && t != typeof(string) && t != typeof(AnimationCurve));
 
-        /// <summary>A null serialized UnityEvent, List, array or [Serializable] class starts as an empty instance.</summary>
+        /// <summary>A null serialized string starts as "", a null UnityEvent, List, array or [Serializable] class as an empty instance.</summary>
         internal static void FillEmpty(object target, int depth = 0)
         {
             if (depth > 7) return;
@@ -41,6 +41,7 @@ namespace UnityEngine
             if (target is Component && !(target is MonoBehaviour)) return;
             foreach (var f in SerializedFields(target.GetType(), stopAt))
             {
+                if (f.GetValue(target) == null && f.FieldType == typeof(string)) f.SetValue(target, "");
                 if (f.GetValue(target) != null || !IsContainer(f.FieldType)) continue;
                 object empty = f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType, true);
                 if (!f.FieldType.IsArray && !(empty is IList) && !(empty is UnityEventBase)) FillEmpty(empty, depth + 1);
