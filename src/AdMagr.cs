@@ -44,6 +44,7 @@ public class AdMagr : MonoBehaviour
     {
       Debug.LogError(error);
       isFailed = true;
+      haveAds = false;
     };
     GarteviaAds.Instance.onInterstitialShowCallback += () =>
     {

@@ -61,8 +61,10 @@ public class Cliff_Line : Container
     /// <returns></returns>
     float FutureXAboutGround(Vector3 pos)
     {
-        // near1 is the point nearest in x that lies above the item. near2 is the nearest one at or
-        // below it.
+        // The edge points are local to this transform, so the item's position is taken into the
+        // same space. near1 is the point nearest in x that lies above the item. near2 is the
+        // nearest one at or below it.
+        pos = transform.InverseTransformPoint(pos);
         float near1Dis = float.MaxValue,near2Dis= float.MaxValue;
         Vector2? near1 = null, near2 = null;
         float dis = 0f;
@@ -87,14 +89,14 @@ public class Cliff_Line : Container
             }
         }
 
-        // Without a point on both sides, the result is negative infinity.
+        // Without a point on both sides, the item keeps its x.
         if(near1==null||near2==null)
         {
-            return float.NegativeInfinity;
+            return transform.TransformPoint(pos).x;
         }
         else
         {
-            return LinearX(near1.Value, near2.Value, pos.y);
+            return transform.TransformPoint(new Vector3(LinearX(near1.Value, near2.Value, pos.y), pos.y, pos.z)).x;
         }
     }
 

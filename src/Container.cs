@@ -144,9 +144,9 @@ public class Container : MonoBehaviour
                     //先将遮罩取消
                     if (ChildOrder.Sr != null)
                         ChildOrder.Sr.maskInteraction = SpriteMaskInteraction.None;
-                    for (int i = 0; i < orderContrl.SRs.Count; i++)
+                    for (int i = 0; i < ChildOrder.SRs.Count; i++)
                     {
-                        orderContrl.SRs[i].maskInteraction = SpriteMaskInteraction.None;
+                        ChildOrder.SRs[i].maskInteraction = SpriteMaskInteraction.None;
                     }
                     ChildOrder.SetVessels("Container" + transform.name);
                 }

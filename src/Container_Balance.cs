@@ -55,8 +55,7 @@ public class Container_Balance : Container
             // "dj1" and "dj3" play once, and the rest loop.
             string aniName = Count > 0 ? "dj" + Mathf.Clamp(Count, 0, 3) : "hd";
             armatureComponent.animation.Play(aniName, aniName.Contains("dj3") || aniName.Contains("dj1") ? 1 : 0);
-            // Each case plays one looped sound and pauses the other two. "hd" leaves the sounds
-            // unchanged.
+            // Each case plays one looped sound and pauses the other two. "hd" pauses all three.
             switch (aniName)
             {
                 case "dj1":
@@ -73,6 +72,11 @@ public class Container_Balance : Container
                     AudionManager.GetInstance().PauseSound(16);
                     AudionManager.GetInstance().PauseSound(17);
                     AudionManager.GetInstance().PlaySound(18,true);
+                    break;
+                case "hd":
+                    AudionManager.GetInstance().PauseSound(16);
+                    AudionManager.GetInstance().PauseSound(17);
+                    AudionManager.GetInstance().PauseSound(18);
                     break;
             }
         }

@@ -76,7 +76,8 @@ public class Estimate : MonoBehaviour
             url = "market://details?id=" + Application.identifier + "&showAllReviews=true";
         }
 
-        // For any other index the URL stays empty and is still passed to OpenURL.
+        // Any other index (remind me later) only closes the dialog.
+        if (url == "") return;
         Debug.LogError(url);
         Application.OpenURL(url);
     }

@@ -90,7 +90,7 @@ public class HallEvents : MonoBehaviour
                 }
                 if (eventObject.animationState.name == "dj_1")
                 {
-                    uac.animation.Play("hd", -1).playTimes = 1;
+                    uac.animation.Play("hd", -1);
                 }
             });
             // The click checks the last animation name, so a click while "dj" or "dj_1" is still
@@ -290,11 +290,11 @@ public class HallEvents : MonoBehaviour
     /// </summary>
     public static void Production_Beverages(int foodid, Transform parent)
     {
-        IE_Drink_SrClear = Drink_SrClear(foodid, parent);
         Drink_Sr.color = new Color(1, 1, 1, 0);
         // Stops the pending drink from any earlier call and kills its tweens, so fast repeated
         // calls produce one drink instead of several.
         IEnumeratorCenter.StopCoroutineTask(IE_Drink_SrClear);
+        IE_Drink_SrClear = Drink_SrClear(foodid, parent);
         tweener1.Kill();
         tweener2.Kill();
         AudionManager.GetInstance().PlaySound(8, true);

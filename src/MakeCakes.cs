@@ -23,10 +23,12 @@ public class MakeCakes : MonoBehaviour
     private Transform action_tf_2;
     private ParticleSystem bulingbuling;
     public GameObject Panel;
+    private Vector3 plateStart;
     private void Awake()
     {
         moveCamera = Camera.main.GetComponent<MoveCamera>();
         Transform plate = transform.Find("Dangao_2");
+        plateStart = plate.localPosition;
         Cake = plate.Find("Dangao_10");
         SpriteRenderer cake = Cake.GetComponent<SpriteRenderer>();
         action_tf_1 = transform.Find("action1");
@@ -156,8 +158,8 @@ public class MakeCakes : MonoBehaviour
             Cake.GetChild(i).GetComponent<SpriteRenderer>().DOFade(0, 0.001f);
         }
 
-        // Only y gets a random offset; x is always reset to -2.
-        Vector2 vector2 = Cake.parent.localPosition + Random.insideUnitSphere;
+        // Only y gets a random offset from where the plate started; x is always reset to -2.
+        Vector2 vector2 = plateStart + Random.insideUnitSphere;
         vector2.x = -2f;
         Cake.parent.localPosition = vector2;
         Cake.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0);

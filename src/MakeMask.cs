@@ -190,20 +190,21 @@ public class MakeMask : MonoBehaviour
         // When the page is already on screen, only the tab tint is refreshed.
         if (now_type != future_type)
         {
-            // Slides the current page out to x = 500 first; the next page is shown and made the
-            // scroll content only after that finishes.
+            // Slides the current page out to x = 500 first; the page chosen by this click is shown
+            // and made the scroll content only after that finishes.
+            int next = future_type;
             Viewport.GetChild(now_type).GetComponent<RectTransform>().DOAnchorPosX(500, 0.4f).OnComplete(() =>
             {
-                print(Viewport.GetChild(future_type));
-                RectTransform tf = Viewport.GetChild(future_type).GetComponent<RectTransform>();
+                print(Viewport.GetChild(next));
+                RectTransform tf = Viewport.GetChild(next).GetComponent<RectTransform>();
                 print(tf);
                 tf.gameObject.SetActive(true);
                 tf.DOAnchorPosX(0, 0.4f);
                 scrollRect.content = tf;
                 Viewport.GetChild(now_type).gameObject.SetActive(false);
                 // now_type is updated inside the callback, so a second tab click during the 0.4 s
-                // slide still sees the old page.
-                now_type = future_type;
+                // slide still sees the old page, and its callback hides the page this one shows.
+                now_type = next;
             });
         }
         for (int i = 0; i < images.Count; i++)

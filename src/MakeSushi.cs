@@ -71,8 +71,9 @@ public class MakeSushi : MonoBehaviour
             sushiItem.MouseDownEvents.AddListener(() =>
             {
                 
+                handLoop.Kill();
                 hand.DOMove(sushiItem.transform.position, 0.1f).OnComplete(()=> {
-                    hand.DOLocalMove(new Vector2(4.13f, -0.88f), 0.3f).SetLoops(-1);
+                    handLoop = hand.DOLocalMove(new Vector2(4.13f, -0.88f), 0.3f).SetLoops(-1);
                 });
             });
 
@@ -83,6 +84,7 @@ public class MakeSushi : MonoBehaviour
                 if (Vector2.Distance(Plate.position, sushiItem.transform.position) < 1.2f && !clicked)
                 {
                     clicked = true;
+                    handLoop.Kill();
                     hand.gameObject.SetActive(false);
                     SushiTeach = 1;
                     PlayerPrefs.SetInt("SushiTeach", SushiTeach);
@@ -115,6 +117,7 @@ public class MakeSushi : MonoBehaviour
         }
     }
     bool clicked;
+    Tweener handLoop;
     IEnumerator close(GameObject go)
     {
         // After 3.5 s the plate, buttons and tutorial state are reset, the panel closes and the

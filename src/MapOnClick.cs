@@ -61,9 +61,10 @@ public class MapOnClick : MonoBehaviour
 
         if (!IsSelf && url != "")
             Application.OpenURL(url);
+        string eventName = AppName;
         if (transform.root.name == "map")
-            AppName += "地图";
-        MyFlurry.LogEvent(AppName);
+            eventName += "地图";
+        MyFlurry.LogEvent(eventName);
     }
 
     /// <summary>

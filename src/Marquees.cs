@@ -33,9 +33,8 @@ public class Marquees : MonoBehaviour
             index += 1;
             for (int i = 0; i < Srs.Count; i++)
             {
-                // The index uses modulo Srs.Count, so the sprite list needs at least as many
-                // entries as there are renderers.
-                Srs[i].sprite = sprites[(i + index) % Srs.Count];
+                // The index wraps at the sprite count, so the renderers cycle through every sprite.
+                Srs[i].sprite = sprites[(i + index) % sprites.Count];
             }
         }
     }

@@ -81,9 +81,9 @@ public class ModelButton : TouchItem
                 {
                     Ray ray = Camera.main.ScreenPointToRay(Input.GetTouch(i).position);
                     RaycastHit hit = new RaycastHit();
-                    // The raycast uses 3D physics only, so a button in 2D space with just its
-                    // Collider2D is never hit here.
-                    if (Physics.Raycast(ray, out hit) && hit.collider.gameObject == gameObject)
+                    RaycastHit2D hit2D = Physics2D.GetRayIntersection(ray);
+                    // A button in 2D space is hit through its Collider2D, a 3D one through 3D physics.
+                    if (_space == _Space._2D ? hit2D.collider != null && hit2D.collider.gameObject == gameObject : Physics.Raycast(ray, out hit) && hit.collider.gameObject == gameObject)
                     {
                         // SetTouchID decides whether this finger may claim the button; if it
                         // refuses, the touch is ignored.
@@ -151,7 +151,8 @@ public class ModelButton : TouchItem
                         {
                             Ray ray = Camera.main.ScreenPointToRay(Input.GetTouch(i).position);
                             RaycastHit hit = new RaycastHit();
-                            if (Physics.Raycast(ray, out hit) && hit.collider.gameObject == gameObject)
+                            RaycastHit2D hit2D = Physics2D.GetRayIntersection(ray);
+                            if (_space == _Space._2D ? hit2D.collider != null && hit2D.collider.gameObject == gameObject : Physics.Raycast(ray, out hit) && hit.collider.gameObject == gameObject)
                             {
                                 if (TouchUpExecute)//执行
                                     MyOnClick.Invoke();

@@ -160,10 +160,10 @@ public class ModelDrag : TouchItem
                     if (dimensionality == Dimensionality._2D)
                     {
                         Ray ray = Camera.main.ScreenPointToRay(Input.GetTouch(i).position);
-                        RaycastHit hit = new RaycastHit();
+                        RaycastHit2D hit = Physics2D.GetRayIntersection(ray);
                         // TouchID < 0 stops a second finger from taking over an object that is
                         // already held.
-                        if (Physics.Raycast(ray,out hit) && hit.collider.gameObject == gameObject&& TouchID<0)
+                        if (hit.collider != null && hit.collider.gameObject == gameObject&& TouchID<0)
                         {
                             print("点击了" + gameObject);
                             if (SetTouchID(Input.GetTouch(i).fingerId))
@@ -221,8 +221,8 @@ public class ModelDrag : TouchItem
                         DragEvent.Invoke();
                     }
                 }
-                //触碰结束
-                if (Input.GetTouch(i).phase == TouchPhase.Ended)
+                //触碰结束; a touch the system cancels ends the drag the same way
+                if (Input.GetTouch(i).phase == TouchPhase.Ended || Input.GetTouch(i).phase == TouchPhase.Canceled)
                 {
                     if (Input.GetTouch(i).fingerId == FingerID)
                     {

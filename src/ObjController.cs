@@ -33,15 +33,16 @@ public class ObjController : MonoBehaviour
 
     void Start()
     {
-        // A child placed in the editor counts as the existing clone; Creator still spawns another
-        // one in Start.
+        // A child placed in the editor counts as the existing clone; Creator spawns one in Start
+        // only when there is none.
         if(transform.childCount == 1)
         {
             clone = transform.GetChild(0).gameObject;
         }
 
         particle=GameObject.Find("eat").GetComponent<ParticleSystem>();
-        Creator();
+        if (clone == null)
+            Creator();
 
     }
 

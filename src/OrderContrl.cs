@@ -140,6 +140,9 @@ public class OrderContrl : ObjProperty
             if (transform.Find("box") == null && !transform.name.Contains("Arm") && name != "Head")
             {
                 Debug.LogError(name + "找不到box" + type + transform.parent.name);
+            }
+            else if (transform.Find("box") != null)
+            {
                 Collider2d = transform.Find("box").GetComponent<Collider2D>();
                 Sr = transform.Find("LLeg").GetChild(0).GetComponent<SpriteRenderer>();
             }
@@ -627,6 +630,7 @@ public class OrderContrl : ObjProperty
                 if(Area.weight >= 15)
                 {
                     Area.ComeIn(LastParent, this);
+                    return;
                 }
 
                 SetParent(GameObject.FindGameObjectWithTag("Ground").transform);
@@ -913,7 +917,7 @@ public class OrderContrl : ObjProperty
         if (Collider2d)
             Collider2d.enabled = true;
 
-        return false;
+        return isOnCliff;
     }
 
     /// <summary>
@@ -1463,7 +1467,7 @@ public class OrderContrl : ObjProperty
             if (collider != null)
             {
                 OrderContrl Obj = collider.GetComponent<OrderContrl>();
-                print(string.Format("1  {0}  2  {1}  3  {2}  4   {3}5", Obj, Obj.type, !InLastPareanrtsList(collider.transform), Obj.gameObject.activeInHierarchy) + string.Format("{0}", !collider.transform.IsChildOf(transform)));
+                print(string.Format("1  {0}  2  {1}  3  {2}  4   {3}5", Obj, Obj?.type, !InLastPareanrtsList(collider.transform), Obj?.gameObject.activeInHierarchy) + string.Format("{0}", !collider.transform.IsChildOf(transform)));
 
                 // Skips the last parent, every container visited since the drag began, inactive
                 // objects and the item's own children, so a drop cannot go back into where it came

@@ -48,9 +48,9 @@ public class ScrollAnimation : MonoBehaviour {
         AudionManager.GetInstance().PlaySound(26, true);
         _Time = 10;
         OpenBtn.SetActive(false);
-        // The camera moves only when the tray tween is killed, which DOTween also does on
-        // completion by default.
-        tweener1 =rectTransform.DOAnchorPosY(0, 0.4f).OnKill(()=> {
+        // The camera moves down once the tray has opened; a close before that stops the tray
+        // tween and with it the camera move.
+        tweener1 =rectTransform.DOAnchorPosY(0, 0.4f).OnComplete(()=> {
             Camera.main.transform.DOMoveY(CamStartY - 0.7f, 0.5f);
         });
         tweener2.Kill();
@@ -62,12 +62,12 @@ public class ScrollAnimation : MonoBehaviour {
         if (sceneContrl.MainCamera != null && rectTransform!=null && OpenBtn!=null) { 
             // The steps run in order: the camera returns, then the tray slides to -700, then the
             // open button reappears.
+            tweener1.Kill();
             sceneContrl.MainCamera.transform.DOMoveY(CamStartY, 0.5f).OnKill(() => {
                 tweener2 = rectTransform.DOAnchorPosY(-700, 0.6f).OnKill(() => {
                
                     OpenBtn.SetActive(true);
                 });
-                tweener1.Kill();
             });
         }
     }

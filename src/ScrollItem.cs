@@ -59,12 +59,12 @@ public class ScrollItem : MonoBehaviour {
 		yz = transform.Find("yizi").gameObject;
 
 		//添加监听和检查区域
-		Drag.BeginEvent.AddListener(OnTouchDrag);
-		Drag.DragEvent.AddListener(()=>{OnTouchDrag();});
-		Drag.OverEvent.AddListener(MouseUp);
 		Drag.BeginEvent.AddListener(()=>{
 			startTouchPos = Drag.TouchPOS;
 		});
+		Drag.BeginEvent.AddListener(OnTouchDrag);
+		Drag.DragEvent.AddListener(()=>{OnTouchDrag();});
+		Drag.OverEvent.AddListener(MouseUp);
 		endPos = GetComponent<RectTransform>().anchoredPosition;
 		source = GetComponent<AudioSource>();
         

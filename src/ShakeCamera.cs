@@ -37,14 +37,14 @@ public class ShakeCamera : MonoBehaviour
         if (isShake)
         {
             time -= Time.deltaTime;
-            // Destroy takes effect after this frame, so the offset below is still applied once
-            // more.
-            if (time < 0)
-                Destroy(this);
-                
             // Undoes last frame's offset before adding a new one, so the shake stays centred on
-            // the start position.
+            // the start position and ends there.
             transform.localPosition -= deltaPos * ShakeScale;
+            if (time < 0)
+            {
+                Destroy(this);
+                return;
+            }
             // Random offset within radius ShakeScale/3, scaled again by ShakeScale when applied.
             deltaPos = Random.insideUnitSphere / 3 * ShakeScale;
             transform.localPosition += deltaPos * ShakeScale;

@@ -101,7 +101,7 @@ public class StartGame : MonoBehaviour
             print(data.apps.Length);
             if (IsPad)
             {
-                for (int i = 0; i < 5; i++)
+                for (int i = 0; i < 5 && i < data.apps.Length; i++)
                 {
                     StartCoroutine(enumeratorSprte(data.baseUrl + data.apps[i].icon, i));
                     App_pad[i].Link = data.apps[i].link;
@@ -109,7 +109,7 @@ public class StartGame : MonoBehaviour
             }
             else
             {
-                for (int i = 0; i < 4; i++)
+                for (int i = 0; i < 4 && i < data.apps.Length; i++)
                 {
                     StartCoroutine(enumeratorSprte(data.baseUrl + data.apps[i].icon, i));
                     Apps[i].Link = data.apps[i].link;
@@ -123,7 +123,7 @@ public class StartGame : MonoBehaviour
      
         string urlApp ="https://www.apps-info.example/appinfo/getUnityInfo/?app_id=" + Application.identifier + "&platform=" + PLATFORM + "&_cache=" + CACHE;
         print(urlApp);
-        UnityWebRequest unityWeb = UnityWebRequest.Get(urlApp);
+        using UnityWebRequest unityWeb = UnityWebRequest.Get(urlApp);
         yield return unityWeb.SendWebRequest();
 
         if (unityWeb.isHttpError || unityWeb.isNetworkError)

@@ -91,7 +91,7 @@ public class SunshineRestaurantEvents : MonoBehaviour
             });
             // With 3 sprites this fires at counts 2, 5, 8 and so on. IEfountain skips it if the
             // fountains are already showing.
-            if (WindowsCount % 3 == Windows.Count - 1)
+            if (WindowsCount % Windows.Count == Windows.Count - 1)
             {
                 IEnumeratorCenter.StartCoroutineTask(IEfountain());
             }

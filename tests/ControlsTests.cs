@@ -187,8 +187,17 @@ public class SmallControlTests : GameTest
         PlayerDragonRese dancer = null;
         SpriteDrag drag = null;
         GameObject english = null, chinese = null;
+        ModelButton flat = null;
+        ModelDrag pebble = null;
         Host.Load(() =>
         {
+            // A button and a dragged item in 2D space, with 2D colliders only.
+            flat = Scenes.Make("Flat", town.Choice.transform, typeof(BoxCollider2D)).AddComponent<ModelButton>();
+            flat._space = _Space._2D;
+            flat.transform.position = new Vector3(5, -2, 0);
+            pebble = Scenes.Make("Pebble", town.Choice.transform, typeof(BoxCollider2D)).AddComponent<ModelDrag>();
+            Host.Set(pebble, "dimensionality", Dimensionality._2D);
+            pebble.transform.position = new Vector3(2, -3, 0);
             button = Scenes.Make("Star", town.Choice.transform, typeof(SpriteRenderer)).AddComponent<SpriteButton>();
             button.GetComponent<SpriteRenderer>().sprite = Scenes.Art("star", 100, 100);
             button.transform.position = new Vector3(-5, 3, 0);
@@ -218,6 +227,12 @@ public class SmallControlTests : GameTest
         Host.SetTouches((0, TouchPhase.Ended, Host.ScreenOf(new Vector3(-5.3f, 3.3f, 0)))); Host.Step();
         Host.TapWorld(new Vector3(-3, 3, 0));
         Assert.Equal(1, clicks);
+        int flats = 0;
+        flat.MyOnClick.AddListener(() => flats++);
+        Host.TapWorld(flat.transform.position);
+        Assert.Equal(1, flats);
+        Host.DragWorld(pebble.transform.position, new Vector3(0, -3, 0));
+        AssertNear(new Vector3(0, -2, 0), pebble.transform.position);
 
         int ups = 0;
         door.MouseUp.AddListener(() => ups++);
@@ -252,17 +267,19 @@ public class SmallControlTests : GameTest
 
         var mover = new GameObject("Mover").transform;
         UI_Util.Move(mover, 5, Direction.left);
-        Assert.Equal(-Time.deltaTime, mover.position.x, 5);
+        Assert.Equal(-5 * Time.deltaTime, mover.position.x, 5);
         UI_Util.MoveToPiont(mover, new Vector3(0, 10, 0), 2);
         Assert.Equal(2, mover.position.y, 2);
+        // With no UI_Util in the scene, ImageChange makes the one that runs the fade.
         var image = Scenes.Make<Image>("Fade");
-        Scenes.Make<UI_Util>("UIUtil");
         UI_Util.ImageChange(image, 2);
         Assert.Equal(0, image.color.a);
         Host.Run(0.25f);
         Assert.Equal(0.5f, image.color.a, 1);
         Host.Run(0.5f);
         Assert.True(image.color.a >= 1);
+
+        Assert.Equal("<color=#FF0000FF>{\"a\":1}</color>", CommonUtil.ColorFormat(new Color(1, 0, 0, 1), "{\"a\":1}"));
 
         var tools = Scenes.Make<CommonTools>("Tools");
         tools.Active(english);

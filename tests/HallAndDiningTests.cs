@@ -255,11 +255,15 @@ public class HallTests : RoomTest
     [Fact]
     public void MilkAtTheBlenderBecomesADrink()
     {
-        OrderContrl milk = null;
+        OrderContrl milk = null, milk2 = null, milk3 = null;
         Build(() =>
         {
             milk = Item("milk", room, ObjType.food, new Vector3(-4, -2.75f, 0));
             milk.gameObject.AddComponent<Food>().FoodId = 5;
+            milk2 = Item("milk2", room, ObjType.food, new Vector3(-5, -2.75f, 0));
+            milk2.gameObject.AddComponent<Food>().FoodId = 5;
+            milk3 = Item("milk3", room, ObjType.food, new Vector3(-6, -2.75f, 0));
+            milk3.gameObject.AddComponent<Food>().FoodId = 5;
         });
         Host.Step();
         Drop(milk, room.Find("Vessels/blender").position + new Vector3(0.3f, 0.3f, 0));
@@ -271,5 +275,12 @@ public class HallTests : RoomTest
         Assert.Equal("drink1_1", drink.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite.name);
         Assert.Equal("drink5_1", drinkSign.sprite.name);
         Assert.True(Near(-13.62f, drink.position.x));
+
+        // Two more milks, the second while the drink of the first is still pending, make one drink.
+        Drop(milk2, room.Find("Vessels/blender").position + new Vector3(0.3f, 0.3f, 0));
+        Host.Run(0.8f);
+        Drop(milk3, room.Find("Vessels/blender").position + new Vector3(0.3f, 0.3f, 0));
+        Host.Run(3);
+        Assert.Equal(2, Object.FindObjectsOfType<OrderContrl>().Count(o => o.name == "drink(Clone)"));
     }
 }

@@ -178,7 +178,14 @@ public class TrayTests : GameTest
         var houzi = town.Character.transform;
         var gou = town.Character2.GetComponent<ScrollItem>();
         var ground = town.Room.transform.Find("Ground");
-        // A small drag stays in the tray; one that rises over a unit takes the character out.
+        // A small drag stays in the tray, even one begun higher up than the drag before; one that
+        // rises over a unit takes the character out.
+        Host.DragWorld(houzi.position + new Vector3(0, -1, 0), houzi.position + new Vector3(0.3f, -1, 0), 3);
+        Vector2 from = Host.ScreenOf(houzi.position + new Vector3(0, 0.5f, 0));
+        Host.SetTouches((0, TouchPhase.Began, from)); Host.Step();
+        Host.SetTouches((0, TouchPhase.Moved, from + new Vector2(40, 0))); Host.Step();
+        Assert.Same(town.Grid, houzi.parent);
+        Host.SetTouches((0, TouchPhase.Ended, from + new Vector2(40, 0))); Host.Step();
         Host.DragWorld(houzi.position, houzi.position + new Vector3(0, 0.6f, 0), 3);
         Assert.Same(town.Grid, houzi.parent);
         Host.DragWorld(houzi.position, houzi.position + new Vector3(0, 4, 0));
@@ -232,6 +239,13 @@ public class TrayTests : GameTest
             Assert.True(town.OpenTray.gameObject.activeSelf);
         }
         Assert.Contains("interstitial", GarteviaAds.Instance.Shown);
+        // Closed before it has opened, the tray leaves the camera where it was.
+        Host.TapWorld(town.OpenTray.transform.position);
+        Host.Run(0.2f);
+        Host.TapWorld(town.CloseTray.transform.position);
+        Host.Run(1.5f);
+        Assert.True(Near(0, cam.position.y));
+        Assert.Equal(-700, tray.anchoredPosition.y, 3);
     }
 }
 
@@ -309,6 +323,7 @@ public class CameraTests : GameTest
         Assert.True(furthest > 0 && furthest <= 1 / 3f + 1e-4f);
         Host.Run(1);
         Assert.Null(town.Camera.GetComponent<ShakeCamera>());
+        AssertNear(new Vector3(0, 0, -10), cam.position, 1e-4f);
     }
 
     [Fact]

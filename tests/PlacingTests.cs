@@ -47,6 +47,7 @@ public class ContainerRuleTests : RoomTest
             heavy = Vessel<Container>("heavy", room, new Vector3(3, -2, 0), 300, 100);
             heavy.weight = 20;
             a = Item("a", room, ObjType.food, new Vector3(-4, -2, 0));
+            Scenes.Make<SpriteRenderer>("Topping", a.transform);
             b = Item("b", room, ObjType.food, new Vector3(-6, -2, 0));
             settled = Item("settled", light.transform, ObjType.other, new Vector3(3, -0.5f, 0));
         });
@@ -63,6 +64,26 @@ public class ContainerRuleTests : RoomTest
         Host.Run(2);
         Assert.Same(heavy.transform, b.transform.parent);
         Assert.Same(ground, a.transform.parent);
+        Assert.Equal(SpriteMaskInteraction.None, a.transform.Find("Topping").GetComponent<SpriteRenderer>().maskInteraction);
+    }
+
+    [Fact]
+    public void AHeavyContainerKeepsAnItemThatIsNearerTheGround()
+    {
+        OrderContrl toy = null;
+        Container tub = null;
+        Build(() =>
+        {
+            // Its bottom is under the ground line, so a drop over it is nearer the ground.
+            tub = Vessel<Container>("tub", room, new Vector3(3, -2.7f, 0), 300, 100);
+            tub.weight = 20;
+            toy = Item("toy", room, ObjType.other, new Vector3(-4, -2.75f, 0));
+        });
+        Host.Step();
+        Drop(toy, new Vector3(3, -1.25f, 0));
+        Host.Run(2);
+        Assert.Same(tub.transform, toy.transform.parent);
+        Assert.True(Near(-3.2f, toy.bounds().min.y));
     }
 
     [Fact]
@@ -97,8 +118,11 @@ public class ContainerRuleTests : RoomTest
             Host.Set(bed, "HumanSleep", true);
             kid2 = Scenes.Character("Xiaoya", room);
             kid2.transform.position = new Vector3(-1.8f, -1.8f, 0);
+            // One without its "box" wakes without an exception (checked at the end of every test).
+            Object.DestroyImmediate(Scenes.Character("Xiaomao", room).transform.Find("box").gameObject);
         });
         Host.Run(1);
+        Assert.Same(kid.transform.Find("LLeg/Skin").GetComponent<SpriteRenderer>(), kid.Sr);
         Assert.Equal(330, kid.transform.Find("LLeg").eulerAngles.z, 1);
         Assert.Equal(30, kid.transform.Find("RLeg").eulerAngles.z, 1);
         // Dragged out and back in, it sits again once the finger is up.
@@ -119,15 +143,17 @@ public class CliffAndSpecialContainerTests : RoomTest
     [Fact]
     public void ACliffLineSlidesTheItemAndACliffPointSnapsIt()
     {
-        OrderContrl box = null, ball = null;
+        OrderContrl box = null, ball = null, top = null;
         Cliff_Line line = null;
         Cliff_Point point = null;
         Build(() =>
         {
             line = Scenes.Make("slope", room, typeof(EdgeCollider2D)).AddComponent<OrderContrl>().gameObject.AddComponent<Cliff_Line>();
             line.GetComponent<OrderContrl>().type = ObjType.container;
-            line.GetComponent<EdgeCollider2D>().points = new[] { new Vector2(2, -2), new Vector2(4, 2) };
+            line.transform.position = new Vector3(1, 0, 0);
+            line.GetComponent<EdgeCollider2D>().points = new[] { new Vector2(1, -2), new Vector2(3, 2) };
             box = Item("box", room, ObjType.other, new Vector3(-1, -2.75f, 0));
+            top = Item("top", room, ObjType.other, new Vector3(-2, -2.75f, 0));
             var cliff = Scenes.Make("rock", room, typeof(PolygonCollider2D), typeof(EdgeCollider2D));
             cliff.transform.position = new Vector3(-3, 0, 0);
             cliff.GetComponent<PolygonCollider2D>().points = new[] { new Vector2(-1, -1), new Vector2(1, -1), new Vector2(1, 1), new Vector2(-1, 1) };
@@ -141,11 +167,34 @@ public class CliffAndSpecialContainerTests : RoomTest
         Drop(box, new Vector3(3.6f, -0.5f, 0));
         Host.Run(0.5f);
         Assert.True(Near(2.75f, box.position.x));
+        // Above the line's top point, an item keeps its x.
+        Drop(top, new Vector3(3.9f, 2.1f, 0));
+        Host.Run(0.6f);
+        Assert.True(Near(3.9f, top.position.x));
 
         Drop(ball, new Vector3(-2.6f, 0.5f, 0));
         Host.Run(0.6f);
         AssertNear(new Vector3(-2, 1, 0), new Vector3(ball.position.x, ball.position.y, 0), 0.02f);
         Assert.Same(point.transform, ball.LastParent);
+    }
+
+    [Fact]
+    public void AnItemDroppedInACliffAreaMovesStraightToItsNearestPoint()
+    {
+        OrderContrl cup = null;
+        Build(() =>
+        {
+            var step = Scenes.Make("step", room, typeof(BoxCollider2D));
+            step.transform.position = new Vector3(0, -2, 0);
+            step.GetComponent<BoxCollider2D>().size = new Vector2(2, 2);
+            step.AddComponent<OrderContrl>().type = ObjType.cliff;
+            Scenes.Make("Top", step.transform).transform.localPosition = new Vector3(0.5f, 1.3f, 0);
+            cup = Item("cup", room, ObjType.other, new Vector3(-4, -2.75f, 0));
+        });
+        Host.Step();
+        Drop(cup, new Vector3(0, -2, 0));
+        Host.Run(0.15f);
+        Assert.True(cup.position.x > 0.1f && cup.position.y > -1.7f, $"got {cup.position}");
     }
 
     [Fact]
@@ -200,5 +249,11 @@ public class CliffAndSpecialContainerTests : RoomTest
         Drop(w3, new Vector3(0, 0, 0));
         Host.Run(1.5f);
         Assert.Equal("dj2", ani.lastAnimationName);
+        // Emptied, the scale idles and its sound stops.
+        Drop(w2, new Vector3(1, 0, 0));
+        Assert.True(sound.GetComponents<AudioSource>()[16].isPlaying);
+        Drop(w1, new Vector3(2, 0, 0));
+        Assert.Equal("hd", ani.lastAnimationName);
+        Assert.False(sound.GetComponents<AudioSource>()[16].isPlaying);
     }
 }

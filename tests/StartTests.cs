@@ -72,6 +72,13 @@ public class RecommendedAppTests : GameTest
         // A tap on an empty item opens nothing.
         Host.Click(start.Apps[0].GetComponent<Button>());
         Assert.Empty(Host.AndroidCalls);
+
+        // A list shorter than the phone's four items fills what it has.
+        Host.Reset();
+        Host.SetIdentifier("com.example.few");
+        start = Scenes.StartScreen();
+        Assert.True(Host.RunUntil(() => start.Apps.Take(3).All(a => a.sprite != null), 10));
+        Assert.Null(start.Apps[3].sprite);
     }
 }
 
@@ -146,6 +153,10 @@ public class AdsTests : GameTest
         Assert.Equal(2, ads.Shown.Count(s => s == "interstitial"));
         Host.Run(9);
         Assert.Equal(2, ads.Shown.Count(s => s == "interstitial"));
+        // An error from the ad network in its place leaves the next one free to show.
+        ads.onErrorCallback("no fill");
+        Host.Run(8.1f);
+        Assert.Equal(3, ads.Shown.Count(s => s == "interstitial"));
     }
 
     [Fact]
@@ -250,8 +261,9 @@ public class RatingTests : GameTest
         Assert.Equal("itms-apps://itunes.apple.com/us/app/id0?mt=8&action=write-review", Host.OpenedUrls.Last());
         proxy.Invoke("onButtonTapped", new object[] { -2 });
         Assert.Equal("market://details?id=com.example.app&showAllReviews=true", Host.OpenedUrls.Last());
+        int opened = Host.OpenedUrls.Count;
         proxy.Invoke("onButtonTapped", new object[] { 0 });
-        Assert.Equal("", Host.OpenedUrls.Last());
+        Assert.Equal(opened, Host.OpenedUrls.Count);
     }
 
     [Fact]

@@ -290,8 +290,8 @@ namespace Util
             // 将颜色转换为HTML RGBA格式的字符串
             string colorHex = $"#{ColorUtility.ToHtmlStringRGBA(color)}";
 
-            // 使用string.Format方法格式化字符串，并返回结果
-            return string.Format($"<color={colorHex}>{message}</color>");
+            // 返回富文本
+            return $"<color={colorHex}>{message}</color>";
         }
 
         #endregion

@@ -50,11 +50,10 @@ namespace Util
         /// </summary>
         void OnMouseUpAsButton()
         {
-            // A release counts as a tap when it is within one pixel of the press on either axis,
-            // not on both.
+            // A release counts as a tap when it is within one pixel of the press on both axes.
             Vector2 Uppos = Input.mousePosition;
             //判定当mousedown 和 mouseup的距离小于1 则可以认为它是点击不是滑动
-            if (Mathf.Abs(Uppos.x - mousepos.x) < 1 || Mathf.Abs(Uppos.y - mousepos.y) < 1)
+            if (Mathf.Abs(Uppos.x - mousepos.x) < 1 && Mathf.Abs(Uppos.y - mousepos.y) < 1)
             {
                 count++;
                 if (count == 2)

@@ -46,23 +46,23 @@ namespace Util
 
         }
         /// <summary>
-        /// Moves one unit per second in local space, and Direction.none does nothing.
+        /// Moves Speed units per second in local space, and Direction.none does nothing.
         /// </summary>
         public static void Move(Transform Tf, float Speed, Direction direction)
         {
             switch (direction)
             {
                 case Direction.up:
-                    Tf.Translate(Vector3.up * Time.deltaTime);
+                    Tf.Translate(Vector3.up * Speed * Time.deltaTime);
                     break;
                 case Direction.down:
-                    Tf.Translate(Vector3.down * Time.deltaTime);
+                    Tf.Translate(Vector3.down * Speed * Time.deltaTime);
                     break;
                 case Direction.left:
-                    Tf.Translate(Vector3.left * Time.deltaTime);
+                    Tf.Translate(Vector3.left * Speed * Time.deltaTime);
                     break;
                 case Direction.right:
-                    Tf.Translate(Vector3.right * Time.deltaTime);
+                    Tf.Translate(Vector3.right * Speed * Time.deltaTime);
                     break;
             }
         }
@@ -85,9 +85,9 @@ namespace Util
         public static void ImageChange(Image image, float speed = 1)
         {
             //Panel黑屏
-            if (GameObject.Find("UIUtil") == true)
+            if (GameObject.Find("UIUtil") == false)
             {
-                new GameObject("UIUtil");
+                new GameObject("UIUtil").AddComponent<UI_Util>();
             }
             // The image starts from fully transparent white.
             image.color = new Color(1, 1, 1, 0);

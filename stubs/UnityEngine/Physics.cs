@@ -194,5 +194,19 @@ namespace UnityEngine
             }
             return hits.OrderBy(h => h.distance).ToArray();
         }
+
+        /// <summary>The 2D collider that a 3D ray meets first, each lying in the plane z of its object.</summary>
+        public static RaycastHit2D GetRayIntersection(Ray ray)
+        {
+            if (Math.Abs(ray.direction.z) < 1e-9f) return default;
+            var hit = new RaycastHit2D { distance = float.MaxValue };
+            foreach (var c in Colliders())
+            {
+                float t = (c.transform.position.z - ray.origin.z) / ray.direction.z;
+                if (t >= 0 && t < hit.distance && c.ContainsPoint(ray.origin + ray.direction * t))
+                    hit = new RaycastHit2D { collider = c, distance = t };
+            }
+            return hit.collider != null ? hit : default;
+        }
     }
 }
