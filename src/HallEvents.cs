@@ -258,7 +258,7 @@ public class HallEvents : MonoBehaviour
             this.BGSource.Pause();
             // Pauses both background tracks while clip 10 plays. OnEnable runs when it finishes
             // and brings back the music for the current mode.
-            AudionManager.GetInstance().PlaySound(10, new AudionManager.PlayCallBack(this.OnEnable), true);
+            AudionManager.GetInstance().PlaySound(10, OnEnable, true);
         });
     }
     /// <summary>

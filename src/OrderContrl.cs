@@ -15,10 +15,10 @@ public class OrderContrl : ObjProperty
     public SpriteRenderer Sr;
     public float _weight;
     public bool CantNeedFoodComeIn;
-    [HeaderAttribute("使用重力")]
+    [Header("使用重力")]
     public bool UseGravity = true;
     [SerializeField]
-    [HeaderAttribute("是面具")]
+    [Header("是面具")]
     public bool isMask = false;
     public Vector3 StartPos;
     public LinearEquation linearEquation;
@@ -43,7 +43,7 @@ public class OrderContrl : ObjProperty
 
     public bool CantModelHuman;
 
-    [HeaderAttribute("不能进任何容器的东西")]
+    [Header("不能进任何容器的东西")]
     public bool CantComeIn;//这东西不能进任何容器
 
     [SerializeField]
@@ -117,7 +117,7 @@ public class OrderContrl : ObjProperty
         get { return transform.localScale; }
         set { transform.localScale = value; }
     }
-    private System.Nullable<Bounds> _bounds;
+    private Bounds? _bounds;
     private void Awake()
     {
         _Awake = AwakeProperty();
@@ -828,7 +828,7 @@ public class OrderContrl : ObjProperty
 
         // Rays start at the bottom center. A hit at distance 0 means the start point is inside
         // that cliff collider.
-        Vector3 Center = (Vector3)GetBoundsBottomPoint(bounds());
+        Vector3 Center = GetBoundsBottomPoint(bounds());
         RaycastHit2D[] rightInfo = Physics2D.RaycastAll(Center, Vector3.left);
         RaycastHit2D[] leftInfo = Physics2D.RaycastAll(Center, Vector3.right);
         RaycastHit2D[] upInfo = Physics2D.RaycastAll(Center, Vector2.up);

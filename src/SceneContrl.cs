@@ -27,7 +27,7 @@ public class SceneContrl : MonoBehaviour {
 	public SceneName[] sceneNames;
 
 
-	[HeaderAttribute("场景加载结束后的回调")]
+	[Header("场景加载结束后的回调")]
 	[SerializeField]
 	public UnityEvent LoadedScene;
     public UnityEvent GetGround;
@@ -212,7 +212,7 @@ public class SceneContrl : MonoBehaviour {
             }
 
             // The callback is set before the dialog opens so that either button reaches it.
-            MyAlert.CallBack = (new System.Action<int>(Estimate.test));
+            MyAlert.CallBack = Estimate.test;
 
             MyAlert.GetInstance().ShowAlertDialog(contentArr);
 		}

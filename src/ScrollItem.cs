@@ -28,7 +28,7 @@ public class ScrollItem : MonoBehaviour {
 	public Vector3 touchPos;
 	//滚动组件
 	private ScrollRect scroll;
-	[HeaderAttribute("拖拽出去的回调")]
+	[Header("拖拽出去的回调")]
 	public UnityEvent OutEvent;
 	//背包
 	private Transform Grid;

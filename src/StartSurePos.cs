@@ -39,7 +39,7 @@ public class StartSurePos : MonoBehaviour
                 Util.CommonUtil.FindChildAll<Renderer>(transform, ref renderers);
                 for (int i = 0; i < renderers.Count; i++)
                 {
-                    vectors.Add((Vector3)GetBottomPos(renderers[i].bounds));
+                    vectors.Add(GetBottomPos(renderers[i].bounds));
                 }
                 for (int i = 0; i < vectors.Count; i++)
                 {
@@ -51,16 +51,16 @@ public class StartSurePos : MonoBehaviour
                 break;
             case Gift.Collider:
                 // Needs a Collider on this same object; Collider2d likewise needs a Collider2D.
-                Center = (Vector3)GetBottomPos(GetComponent<Collider>().bounds);
+                Center = GetBottomPos(GetComponent<Collider>().bounds);
                 break;
             case Gift.Position:
-                Center = (Vector3)GetBottomPos(transform,false);
+                Center = GetBottomPos(transform,false);
                 break;
             case Gift.LocalPosition:
-                Center = (Vector3)GetBottomPos(transform, true);
+                Center = GetBottomPos(transform, true);
                 break;
             case Gift.Collider2d:
-                Center = (Vector3)GetBottomPos(GetComponent<Collider2D>().bounds);
+                Center = GetBottomPos(GetComponent<Collider2D>().bounds);
                 break;
         }
 
