@@ -25,7 +25,7 @@ public class FitScroll : MonoBehaviour
             totalWidth += transform.GetChild(i).GetComponent<RectTransform>().sizeDelta.x;
         }
         // Only width changes; height is kept.
-        rect.sizeDelta = new Vector2(totalWidth + 0, rect.sizeDelta.y);
+        rect.sizeDelta = new Vector2(totalWidth, rect.sizeDelta.y);
     }
 
     /// <summary>

@@ -321,8 +321,7 @@ public class HallEvents : MonoBehaviour
         Debug.Log(sprites[index] + "foodid" + foodid+ "index"+index);
         Debug.Log(sprites[index][foodid-4]);
         obj.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = sprites[index][foodid-4];
-        OrderContrl orderContrl;
-        orderContrl = obj.GetComponent<OrderContrl>();
+        OrderContrl orderContrl = obj.GetComponent<OrderContrl>();
         // The new drink is sent to this fixed world position.
         orderContrl.position = new Vector2(-13.62f, 0.6f);
         orderContrl.SetVessels("饮料机产生饮料");

@@ -152,9 +152,6 @@ public class MoveCamera : MonoBehaviour
     /// <returns></returns>
     float GetCurve(AnimationCurve curve, float time)
     {
-
-        float result = curve.Evaluate(time);
-
-        return result;
+        return curve.Evaluate(time);
     }
 }

@@ -14,8 +14,7 @@ public class NotPlayTools : MonoBehaviour
     {
         {
             OrderContrl orderContrl1 = transform.GetChild(transform.childCount - 1).GetComponent<OrderContrl>();
-            Sprite[] sprites1 = orderContrl1.sprites;
-            orderContrl1.sprites[1] = sprites1[0];
+            orderContrl1.sprites[1] = orderContrl1.sprites[0];
             orderContrl1.sprites[0] = orderContrl1.GetComponent<SpriteRenderer>().sprite;
 
 

@@ -182,9 +182,6 @@ public class OrderContrl : ObjProperty
         }
         box = transform.GetComponent<BoxCollider>();
 
-        {
-            OrderContrl[] ocs = GameObject.FindObjectsOfType<OrderContrl>();
-        }
         StartPos = position;
         ScreenMaxY();
         EatFx = GameObject.Find("eat");
@@ -242,10 +239,6 @@ public class OrderContrl : ObjProperty
                 }
                 if (transform.parent != null)
                 {
-                    if (transform.parent.parent != null)
-                    {
-                        var s = transform.parent.parent.GetComponent<OrderContrl>();
-                    }
                     // Items dragged out of a "Grid" stay parented for now; all others are detached
                     // at once.
                     if (transform.parent.name != "Grid")
@@ -1269,9 +1262,7 @@ public class OrderContrl : ObjProperty
     }
     public float GetMoveYDistance(SpriteRenderer sr)
     {
-        float Y = float.NegativeInfinity;
-
-        Y = linearEquation.FutureYAboutGround(GetBoundsBottomPoint(bounds(), linearEquation.transform));
+        float Y = linearEquation.FutureYAboutGround(GetBoundsBottomPoint(bounds(), linearEquation.transform));
 
 
 
@@ -1425,9 +1416,7 @@ public class OrderContrl : ObjProperty
     /// <returns></returns>
     public float CanMoveArea(Bounds bounds, Collider2D collider2D = null)
     {
-        float move;
-
-        move = float.NegativeInfinity;
+        float move = float.NegativeInfinity;
         // Returns how far the bounds bottom is above the collider's bottom, e.g. 2 over -1 gives
         // 3. Returns negative infinity when it is not above, when the collider is null, or when
         // both bounds are the same.

@@ -104,7 +104,7 @@ public class ScrollItem : MonoBehaviour {
 				character.enabled = true;
 				fitScroll.MinusCharacter(transform);
 				scroll.enabled = false;
-				yz.gameObject.SetActive(false);
+				yz.SetActive(false);
 				OutEvent.Invoke();
 				order.enabled = true;
 				if (!source.isPlaying)
@@ -133,7 +133,7 @@ public class ScrollItem : MonoBehaviour {
 					this.character.GeneralFace();
 					order._RemoveDate(transform.root.name);
 					Drag.Canmove = false;
-					yz.gameObject.SetActive(true);
+					yz.SetActive(true);
 					order.enabled = false;
 
                     transform.SetParent(Grid);
@@ -230,7 +230,7 @@ public class ScrollItem : MonoBehaviour {
 			dragMoveCam.canMove = true;
 			character.enabled = true;
 			fitScroll.MinusCharacter(transform);
-			yz.gameObject.SetActive(false);
+			yz.SetActive(false);
 
 			// Items saved under a "StartPos" parent call SetVessels one frame after being placed.
 			if(_date.Parent.name.Contains("StartPos"))
@@ -272,7 +272,7 @@ public class ScrollItem : MonoBehaviour {
             transform.eulerAngles = Vector3.zero;
 			Drag.Canmove = false;
 
-			yz.gameObject.SetActive(true);
+			yz.SetActive(true);
 			order.enabled = false;
 			transform.SetParent(Grid);
 			order.localScale = Vector3.one;
