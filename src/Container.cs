@@ -128,7 +128,7 @@ public class Container : MonoBehaviour
             //              最后一个容器不是本容器 且
             //             当前容器child包含进入物体的容器小于Judge距离 且
             //             最后一个容器不在本容器的LastParents中
-            if ((Lose_sight_of_Width || orderContrl.With() < MyselfOrder.With()) && LastParent != transform
+            if ((Lose_sight_of_Width || orderContrl.Width() < MyselfOrder.Width()) && LastParent != transform
                 && orderContrl.GetBoundsBottomPoint(orderContrl.bounds()).y - orderContrl.GetBoundsBottomPoint(MyselfOrder.bounds()).y < Judge_Distance
                 && !orderContrl.LastParents.Contains(transform))
             {
@@ -174,7 +174,7 @@ public class Container : MonoBehaviour
                 // centre, so the box rests on the line. For example, a line at 1, a height of 2
                 // and a pivot 0.3 above centre give 2.3.
                 height = new Vector3(orderContrl.position.x,
-                    vecPos.y + orderContrl.Higt() / 2 + (orderContrl.position.y - orderContrl.box.bounds.center.y),transform.position.z);
+                    vecPos.y + orderContrl.Height() / 2 + (orderContrl.position.y - orderContrl.box.bounds.center.y),transform.position.z);
                 print("输出一下" + height+"min"+vecPos);
 
                 // The offset is in world units from the container's position.

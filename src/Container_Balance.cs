@@ -33,7 +33,7 @@ public class Container_Balance : Container
             Vector2 vecPos = collider2d.bounds.min;
             if (Up) vecPos = collider2d.bounds.max;
             Vector3 height = new Vector3(orderContrl.position.x,
-                vecPos.y + orderContrl.Higt() / 2 + (orderContrl.position.y - orderContrl.box.bounds.center.y), transform.position.z);
+                vecPos.y + orderContrl.Height() / 2 + (orderContrl.position.y - orderContrl.box.bounds.center.y), transform.position.z);
 
             orderContrl.Falled(height, transform, FallEase);
         }

@@ -73,7 +73,7 @@ public class Contaniner_Head : Container
 						ChildOrder?.SetVessels("Contaniner_Head  " + name);
 						// Rests the item on the top point, lifted by half its height so its bottom
 						// edge touches the head.
-						orderContrl.FalledTween = orderContrl.transform.DOLocalMove(transform.InverseTransformPoint(top) + Vector3.up * (orderContrl.Higt() / 2f),
+						orderContrl.FalledTween = orderContrl.transform.DOLocalMove(transform.InverseTransformPoint(top) + Vector3.up * (orderContrl.Height() / 2f),
 							0.3f);
 					}
 					else

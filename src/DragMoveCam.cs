@@ -12,19 +12,19 @@ public class DragMoveCam : MonoBehaviour
     ModelDrag drag;
     private Vector2 MousePos;
     float CenterX;
-    float letf;
+    float left;
     float right;
     private MoveCamera moveCamera;
-    private float CamWithHalf;
+    private float CamWidthHalf;
     void Start()
     {
         drag = this.GetComponent<ModelDrag>();
         CenterX = Screen.width / 2;
         // Edge zones are the outer 20% of the screen on each side.
-        letf = Screen.width * 0.2f;
+        left = Screen.width * 0.2f;
         right = Screen.width * 0.8f;
         moveCamera = Camera.main.GetComponent<MoveCamera>();
-        CamWithHalf = (Camera.main.ViewportToWorldPoint(Vector3.one).x) - Camera.main.transform.position.x;
+        CamWidthHalf = (Camera.main.ViewportToWorldPoint(Vector3.one).x) - Camera.main.transform.position.x;
     }
     void Update()
     {
@@ -47,13 +47,13 @@ public class DragMoveCam : MonoBehaviour
                     // Pans left only while the scene's left limit is still beyond the view, so the
                     // camera stops at the edge.
                     if (moveCamera.Left < Camera.main.ViewportToWorldPoint(Vector2.zero).x &&
-                        MousePos.x < letf)
+                        MousePos.x < left)
                     {
                         // Speed grows with depth into the zone, e.g. 1080 wide, touch at x=0:
                         // (216-0)/540/1.1 ≈ 0.36 units per frame.
                         Camera.main.transform.position = Camera.main.transform.position +
                                                          Vector3.left *
-                                                         ((letf - MousePos.x) / CenterX) / 1.1f;
+                                                         ((left - MousePos.x) / CenterX) / 1.1f;
                     }
 
                     if (moveCamera.Right > Camera.main.ViewportToWorldPoint(Vector2.one).x &&

@@ -58,11 +58,11 @@ public class Estimate : MonoBehaviour
         MyFlurry.LogEvent("去评价");
         // The alert calls back with the pressed index; 1 opens the App Store review page and -2
         // the Play Store page.
-        MyAlert.CallBack = test;
+        MyAlert.CallBack = OnRateDialogButton;
         MyAlert.GetInstance().ShowAlertDialog(str_arr);
     }
 
-    public static void test(int index)
+    public static void OnRateDialogButton(int index)
     {
         string url = "";
         if (index == 1)

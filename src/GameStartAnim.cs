@@ -45,11 +45,11 @@ public class GameStartAnim : MonoBehaviour
         {
             UAC_paopaotu.gameObject.SetActive(false);
             UAC_papoword.gameObject.SetActive(true);
-            var anispld = UAC_papoword.animation.Play("hd", -1);
-            AudioSource auido = gameObject.GetComponent<AudioSource>();
+            var papoword = UAC_papoword.animation.Play("hd", -1);
+            AudioSource source = gameObject.GetComponent<AudioSource>();
             // Sound is switched on only when the word stage starts.
-            auido.enabled = true;
-            anispld.playTimes = 1;
+            source.enabled = true;
+            papoword.playTimes = 1;
         });
         UAC_papoword.AddDBEventListener("complete", (type, eventObject) =>
         {

@@ -21,8 +21,8 @@ public class HallEvents : MonoBehaviour
     [Header("树洞门的开门状态")]
     [SerializeField]
     private Sprite Door_Open_Spr;
-    private int Swtch_Tree_State = 0;
-    private bool StageMoveIsComplated = true;
+    private int Switch_Tree_State = 0;
+    private bool StageMoveIsCompleted = true;
     [Header("饮料预设物")]
     [SerializeField]
     private List<GameObject> Prefabs;
@@ -160,10 +160,10 @@ public class HallEvents : MonoBehaviour
         musical_instrument_a.drag.OnClick.AddListener(()=> {
             // An even state is quiet mode and an odd state is rock mode; each instrument plays a
             // different clip in each mode.
-            AudionManager.GetInstance().PlaySound(Swtch_Tree_State % 2 == 0 ? 13 : 14, true);
+            AudionManager.GetInstance().PlaySound(Switch_Tree_State % 2 == 0 ? 13 : 14, true);
         });
         musical_instrument_b.drag.OnClick.AddListener(() => {
-            AudionManager.GetInstance().PlaySound(Swtch_Tree_State % 2 == 0 ? 11 : 12, true);
+            AudionManager.GetInstance().PlaySound(Switch_Tree_State % 2 == 0 ? 11 : 12, true);
         });
         Image Panel = transform.Find("Canvas/Panel").GetComponent<Image>();
         switch_tree.GetComponent<ModelButton>().MyOnClick.AddListener(() =>
@@ -171,26 +171,26 @@ public class HallEvents : MonoBehaviour
             musical_instrument_a.SetNullParent();
             musical_instrument_b.SetNullParent();
             // Stops a second swap while the stage is still moving down and back up.
-            if (StageMoveIsComplated)
+            if (StageMoveIsCompleted)
             {
-                Swtch_Tree_State++;
-                stc_tree_btn.DOLocalMoveY(Swtch_Tree_State % 2 == 1 ? 0.1f : -0.1f, 0.3f);
-                StageMoveIsComplated = false;
+                Switch_Tree_State++;
+                stc_tree_btn.DOLocalMoveY(Switch_Tree_State % 2 == 1 ? 0.1f : -0.1f, 0.3f);
+                StageMoveIsCompleted = false;
                 stage.DOLocalMoveY(-10, 0.5f).OnComplete(() =>
                 {
                     // The piano sprite changes while the stage is hidden off screen at y -10.
                     // Index 0 is quiet mode and index 1 is rock mode.
-                    piano_black.sprite = pianos[Swtch_Tree_State % 2];
+                    piano_black.sprite = pianos[Switch_Tree_State % 2];
                     stage.DOLocalMoveY(-3, 0.5f).OnComplete(() =>
                     {
-                        StageMoveIsComplated = true;
+                        StageMoveIsCompleted = true;
                     });
                 });
                 // zcd shows only in quiet mode and ygd only in rock mode.
-                zcd.gameObject.SetActive(Swtch_Tree_State % 2 == 0);
-                ygd.gameObject.SetActive(Swtch_Tree_State % 2 == 1);
-                uac_ygd2.transform.DOMoveY(Swtch_Tree_State % 2 == 1 ? 3 : 4, 0.5f);
-                uac_ygd2.animation.FadeIn(Swtch_Tree_State % 2 == 1 ? "yaogun" : "mo", 0.2f, -1, 0, null, AnimationFadeOutMode.SameLayerAndGroup);
+                zcd.gameObject.SetActive(Switch_Tree_State % 2 == 0);
+                ygd.gameObject.SetActive(Switch_Tree_State % 2 == 1);
+                uac_ygd2.transform.DOMoveY(Switch_Tree_State % 2 == 1 ? 3 : 4, 0.5f);
+                uac_ygd2.animation.FadeIn(Switch_Tree_State % 2 == 1 ? "yaogun" : "mo", 0.2f, -1, 0, null, AnimationFadeOutMode.SameLayerAndGroup);
 
 
                 // Calls OnEnable again so the background music follows the new mode.
@@ -199,8 +199,8 @@ public class HallEvents : MonoBehaviour
                 musical_instrument_b.position += Vector3.up;
                 // The sprite index is the reverse of the mode: sprite 1 in quiet mode, sprite 0 in
                 // rock mode.
-                musical_instrument_a.Sr.sprite = musical_instrument_a.sprites[Swtch_Tree_State % 2 == 0 ? 1 : 0];
-                musical_instrument_b.Sr.sprite = musical_instrument_b.sprites[Swtch_Tree_State % 2 == 0 ? 1 : 0];
+                musical_instrument_a.Sr.sprite = musical_instrument_a.sprites[Switch_Tree_State % 2 == 0 ? 1 : 0];
+                musical_instrument_b.Sr.sprite = musical_instrument_b.sprites[Switch_Tree_State % 2 == 0 ? 1 : 0];
                 // Refits the collider to the new sprite.
                 musical_instrument_a.FitBox();
                 musical_instrument_b.FitBox();
@@ -209,7 +209,7 @@ public class HallEvents : MonoBehaviour
                 musical_instrument_a.SetVessels("切换");
                 musical_instrument_b.SetVessels("切换");
                 // Dims the screen to 20% black in rock mode and clears the dim in quiet mode.
-                Panel.DOColor(Swtch_Tree_State % 2 == 0 ? Color.clear : new Color(0,0,0,0.2f), 0.5f);
+                Panel.DOColor(Switch_Tree_State % 2 == 0 ? Color.clear : new Color(0,0,0,0.2f), 0.5f);
             }
         });
 
@@ -269,7 +269,7 @@ public class HallEvents : MonoBehaviour
     {
         AudionManager.GetInstance().SetVolume(9, 0.5f);
         AudionManager.GetInstance().StopSound(10);
-        if (Swtch_Tree_State % 2 == 0)
+        if (Switch_Tree_State % 2 == 0)
         {
             BGSource.Play();
             AudionManager.GetInstance().PauseSound(9);

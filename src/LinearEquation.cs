@@ -100,7 +100,7 @@ public class LinearEquation : MonoBehaviour
         switch (transform.root.name)
         {
             case "Warehouse":
-                Vector2 targetV21 = new Vector2(order.position.x, pos.y) + Vector2.right * order.With() / 2f;
+                Vector2 targetV21 = new Vector2(order.position.x, pos.y) + Vector2.right * order.Width() / 2f;
                 if (targetV21.y > vct1.y && targetV21.y < vct2.y || targetV21.y < vct1.y && targetV21.y > vct2.y)
                 {
                     float x = (targetV21.y - vct1.y) / (vct2.y - vct1.y) * (vct2.x - vct1.x) + vct1.x;
@@ -108,7 +108,7 @@ public class LinearEquation : MonoBehaviour
                 }
                 break;
             case "Bar":
-                Vector2 targetV22 = new Vector2(order.position.x, pos.y) + Vector2.left * order.With() / 2f;
+                Vector2 targetV22 = new Vector2(order.position.x, pos.y) + Vector2.left * order.Width() / 2f;
                 print("  %%%%%%  " + targetV22);
                 if (targetV22.y > vct1.y && targetV22.y < vct2.y || targetV22.y < vct1.y && targetV22.y > vct2.y)
                 {

@@ -42,13 +42,13 @@ public class LoadingAnimation : MonoBehaviour
     }
     void Start()
     {
-        PlayAniamation();
+        PlayAnimation();
     }
     /// <summary>
     /// Fades children in one after another, swapping sprites on children 0, 2 and 4, then loops by
     /// restarting on completion; the object needs at least 5 Image children.
     /// </summary>
-    private void PlayAniamation()
+    private void PlayAnimation()
     {
         Color startColor = Color.white;
         startColor.a = 0;
@@ -76,7 +76,7 @@ public class LoadingAnimation : MonoBehaviour
             image.SetNativeSize();
             sequence.Append(image.DOFade(1, 0.5f));
         }
-        sequence.onComplete += PlayAniamation;
+        sequence.onComplete += PlayAnimation;
     }
 
 

@@ -72,10 +72,10 @@ public class NoodlesItem : MonoBehaviour
         // Picks the nearest empty slot within 1 unit; occupied slots (with a child) are skipped.
         for (int i = 0; i <Target.childCount; i++)
         {
-            float distince = Vector2.Distance(transform.position, Target.GetChild(i).position);
-            if (distince <= 1f && distince < a&&Target.GetChild(i).childCount==0)
+            float distance = Vector2.Distance(transform.position, Target.GetChild(i).position);
+            if (distance <= 1f && distance < a&&Target.GetChild(i).childCount==0)
             {
-                a = distince;
+                a = distance;
                 choose = i;
             }
         }

@@ -100,14 +100,14 @@ public class ObjData
     public Transform Parent;
     public Vector3 Position;
     public Vector3 eulerAngles;
-    public Vector3 LacalScale;
+    public Vector3 LocalScale;
     public bool IsSleep;
-    public ObjData(Transform Parent, Vector3 Position,Vector3 eulerAngles, Vector3 LacalScale,bool IsSleep)
+    public ObjData(Transform Parent, Vector3 Position,Vector3 eulerAngles, Vector3 LocalScale,bool IsSleep)
     {
         this.Parent = Parent;
         this.Position = Position;
         this.eulerAngles = eulerAngles;
-        this.LacalScale = LacalScale;
+        this.LocalScale = LocalScale;
         this.IsSleep = IsSleep;
     }
 

@@ -470,9 +470,9 @@ public class OrderContrl : ObjProperty
         {
             // Moves the item up so its bottom sits on the UI camera's lower edge. With the edge at
             // -5, pivot -4.8 and bottom -5.3, the target is -5 + 0.5 = -4.5.
-            float fiexd = GameObject.Find("UICamera").GetComponent<Camera>().ViewportToWorldPoint(Vector3.zero).y + (transform.position.y - GetBoundsBottomPoint(box.bounds).y);
+            float Yposition = GameObject.Find("UICamera").GetComponent<Camera>().ViewportToWorldPoint(Vector3.zero).y + (transform.position.y - GetBoundsBottomPoint(box.bounds).y);
 
-            transform.DOMoveY(fiexd, 0.1f).OnComplete(() =>
+            transform.DOMoveY(Yposition, 0.1f).OnComplete(() =>
             {
                 SetVessels("OutWorldBound");
             });
@@ -565,7 +565,7 @@ public class OrderContrl : ObjProperty
             {
                 // Places the box bottom on Y. With Y -2, height 1 and pivot 0.5 below the center,
                 // the target is -2 + 0.5 - 0.5 = -2, so the pivot lands where the bottom line is.
-                Falled(new Vector3(transform.position.x, Y + Higt() / 2 + (transform.position.y - box.bounds.center.y), SortingOrder(Vector2.up * Y)), Y);
+                Falled(new Vector3(transform.position.x, Y + Height() / 2 + (transform.position.y - box.bounds.center.y), SortingOrder(Vector2.up * Y)), Y);
             }
             return;
 
@@ -721,7 +721,7 @@ public class OrderContrl : ObjProperty
         }
     }
 
-    bool InLastPareanrtsList(Transform tf)
+    bool InLastParentsList(Transform tf)
     {
         if (LastParents.Contains(tf))
         {
@@ -926,16 +926,16 @@ public class OrderContrl : ObjProperty
         {
             if (ColliderController.AreaList[i] != null)
             {
-                OrderContrl orderContraol = ColliderController.AreaList[i].GetComponentInParent<OrderContrl>();
-                if (orderContraol != null)
+                OrderContrl orderContrl = ColliderController.AreaList[i].GetComponentInParent<OrderContrl>();
+                if (orderContrl != null)
                 {
-                    if (orderContraol.type == ObjType.human || orderContraol.type == ObjType.model)
+                    if (orderContrl.type == ObjType.human || orderContrl.type == ObjType.model)
                     {
-                        if (orderContraol.CanTakeThing == true)
+                        if (orderContrl.CanTakeThing == true)
                         {
-                            if (orderContraol.enabled == true)
+                            if (orderContrl.enabled == true)
                             {
-                                humanList.Add(orderContraol);
+                                humanList.Add(orderContrl);
                             }
                         }
                     }
@@ -995,7 +995,7 @@ public class OrderContrl : ObjProperty
             // Dressing needs the item within 0.9 units of the figure's Body, and the figure must
             // not already be in this item's visited parents, so the same figure is not dressed
             // twice in one drop.
-            if (Vector2.Distance(position, humanList[i].transform.Find("Body").position) < 0.9f && !InLastPareanrtsList(t))//这个方法根据衣服的Pivot来看
+            if (Vector2.Distance(position, humanList[i].transform.Find("Body").position) < 0.9f && !InLastParentsList(t))//这个方法根据衣服的Pivot来看
             {
                 print(name + "$$$$" + GetInstanceID());
                 ClothDataDic clothData = cloth.Cloths_Dic[name];//获取图片资源的数据
@@ -1456,12 +1456,12 @@ public class OrderContrl : ObjProperty
             if (collider != null)
             {
                 OrderContrl Obj = collider.GetComponent<OrderContrl>();
-                print(string.Format("1  {0}  2  {1}  3  {2}  4   {3}5", Obj, Obj?.type, !InLastPareanrtsList(collider.transform), Obj?.gameObject.activeInHierarchy) + string.Format("{0}", !collider.transform.IsChildOf(transform)));
+                print(string.Format("1  {0}  2  {1}  3  {2}  4   {3}5", Obj, Obj?.type, !InLastParentsList(collider.transform), Obj?.gameObject.activeInHierarchy) + string.Format("{0}", !collider.transform.IsChildOf(transform)));
 
                 // Skips the last parent, every container visited since the drag began, inactive
                 // objects and the item's own children, so a drop cannot go back into where it came
                 // from or into itself.
-                if (Obj != null && Obj.type == ObjType.container && Obj.transform != LastParent && !InLastPareanrtsList(collider.transform) && Obj.gameObject.activeInHierarchy && !collider.transform.IsChildOf(transform))
+                if (Obj != null && Obj.type == ObjType.container && Obj.transform != LastParent && !InLastParentsList(collider.transform) && Obj.gameObject.activeInHierarchy && !collider.transform.IsChildOf(transform))
                 {
                     Container change = collider.GetComponent<Container>();
                     print(collider.bounds.Contains(new Vector3(bounds().center.x, collider.bounds.center.y, collider.bounds.center.z)));
@@ -1489,7 +1489,7 @@ public class OrderContrl : ObjProperty
 
             // The heaviest candidate is taken directly if it accepts this type, the item is above
             // its bottom, and its weight is positive.
-            if (!InLastPareanrtsList(Containers[0].transform) && Containers[0].ComeIntypes.Contains(type) && !float.IsNegativeInfinity(Weight) && Containers[0].weight > 0)
+            if (!InLastParentsList(Containers[0].transform) && Containers[0].ComeIntypes.Contains(type) && !float.IsNegativeInfinity(Weight) && Containers[0].weight > 0)
             {
                 return Containers[0];
 
@@ -1739,7 +1739,7 @@ public class OrderContrl : ObjProperty
     /// 返回该类型的物体宽度
     /// </summary>
     /// <returns></returns>
-    public float With()
+    public float Width()
     {
         return bounds().max.x - bounds().min.x;
     }
@@ -1747,7 +1747,7 @@ public class OrderContrl : ObjProperty
     /// 返回该类型的物体高度
     /// </summary>
     /// <returns></returns>
-    public float Higt()
+    public float Height()
     {
         // Height comes from the 3D box, not from bounds(), and needs a box present.
         return box.bounds.max.y - box.bounds.min.y;

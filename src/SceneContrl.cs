@@ -35,7 +35,7 @@ public class SceneContrl : MonoBehaviour {
 	public UnityEvent _backScene;
 
 	void Start () {
-        string strMoudle = SystemInfo.deviceModel.ToLower().Trim();
+        string deviceModel = SystemInfo.deviceModel.ToLower().Trim();
 
 		if (LoadedScene == null)
 			LoadedScene = new UnityEvent();
@@ -212,7 +212,7 @@ public class SceneContrl : MonoBehaviour {
             }
 
             // The callback is set before the dialog opens so that either button reaches it.
-            MyAlert.CallBack = Estimate.test;
+            MyAlert.CallBack = Estimate.OnRateDialogButton;
 
             MyAlert.GetInstance().ShowAlertDialog(contentArr);
 		}

@@ -23,7 +23,7 @@ public class ScrollAnimation : MonoBehaviour {
         // returns the camera to it.
         CamStartY = Camera.main.transform.position.y;
         GridGB = transform.GetChild(0).gameObject;
-        sceneContrl._backScene.AddListener(CloseScoll);
+        sceneContrl._backScene.AddListener(CloseScroll);
 
 
     }
@@ -56,7 +56,7 @@ public class ScrollAnimation : MonoBehaviour {
         tweener2.Kill();
     }
     
-    void CloseScoll()
+    void CloseScroll()
     {
         AudionManager.GetInstance().PlaySound(27, true);
         if (sceneContrl.MainCamera != null && rectTransform!=null && OpenBtn!=null) { 
@@ -75,6 +75,6 @@ public class ScrollAnimation : MonoBehaviour {
     public void Close()
     {
         ClickCount++;
-        CloseScoll();
+        CloseScroll();
     }
 }

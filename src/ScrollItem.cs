@@ -226,7 +226,7 @@ public class ScrollItem : MonoBehaviour {
 
 			transform.position = _date.Position;
 			transform.eulerAngles = _date.eulerAngles;
-			transform.localScale = _date.LacalScale;
+			transform.localScale = _date.LocalScale;
 			dragMoveCam.canMove = true;
 			character.enabled = true;
 			fitScroll.MinusCharacter(transform);

@@ -103,7 +103,7 @@ public class StartGame : MonoBehaviour
             {
                 for (int i = 0; i < 5 && i < data.apps.Length; i++)
                 {
-                    StartCoroutine(enumeratorSprte(data.baseUrl + data.apps[i].icon, i));
+                    StartCoroutine(enumeratorSprite(data.baseUrl + data.apps[i].icon, i));
                     App_pad[i].Link = data.apps[i].link;
                 }
             }
@@ -111,7 +111,7 @@ public class StartGame : MonoBehaviour
             {
                 for (int i = 0; i < 4 && i < data.apps.Length; i++)
                 {
-                    StartCoroutine(enumeratorSprte(data.baseUrl + data.apps[i].icon, i));
+                    StartCoroutine(enumeratorSprite(data.baseUrl + data.apps[i].icon, i));
                     Apps[i].Link = data.apps[i].link;
                 }
             }
@@ -178,7 +178,7 @@ public class StartGame : MonoBehaviour
 
         }
     }
-    IEnumerator enumeratorSprte(string url, int index)
+    IEnumerator enumeratorSprite(string url, int index)
     {
 
         using (UnityWebRequest www = UnityWebRequestTexture.GetTexture(url))
@@ -239,7 +239,7 @@ public class StartGame : MonoBehaviour
         PlayerPrefs.SetInt("Count", count);
         if (count == 2)
         {
-            MyAlert.CallBack = Estimate.test;
+            MyAlert.CallBack = Estimate.OnRateDialogButton;
             MyAlert.GetInstance().ShowAlertDialog(str);
             MyFlurry.LogEvent("第二次打开游戏");
         }

@@ -15,27 +15,26 @@ public class TipsAnimation : MonoBehaviour
     {
         sr = GetComponent<SpriteRenderer>();
         transform.DOScale(1.05f, 0.5f).SetLoops(-1, LoopType.Yoyo);
-        dealyTime = Random.Range(0.1f, 3f);
-        // Called by name, so renaming aaa breaks this call.
-        Invoke("aaa", dealyTime);
+        delayTime = Random.Range(0.1f, 3f);
+        Invoke(nameof(StartAnimation), delayTime);
         // Needs an object named SceneContrl; going back a scene stops the blink loop.
         GameObject.Find("SceneContrl").GetComponent<SceneContrl>()._backScene.AddListener(delegate
         {
             Stop();
         } );
     }
-    private void aaa()
+    private void StartAnimation()
     {
         if (this.gameObject.activeInHierarchy)
-            animationRoutine = StartCoroutine(Aniamation());
+            animationRoutine = StartCoroutine(PlayAnimation());
     }
     public void Stop()
     {
         if (animationRoutine != null)
             StopCoroutine(animationRoutine);
     }
-    float dealyTime;
-    IEnumerator Aniamation()
+    float delayTime;
+    IEnumerator PlayAnimation()
     {
         if (!this.gameObject.activeInHierarchy)
             yield break;
@@ -45,7 +44,7 @@ public class TipsAnimation : MonoBehaviour
             yield return new WaitForSeconds(3);            
             if(this.gameObject.activeSelf==false)
                 yield break;
-            dealyTime = 0.1f;
+            delayTime = 0.1f;
             sr.DOFade(0, 0.5f);
             yield return new WaitForSeconds(8);
             if (!this.gameObject.activeInHierarchy)

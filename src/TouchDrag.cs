@@ -6,7 +6,7 @@ public class TouchDrag : MonoBehaviour
     /// These fields are not read by anything in this class.
     /// </summary>
     private Touch[] touches;
-    private int FigerId;
+    private int FingerId;
     [SerializeField]
     private float speed;
     // Use this for initialization

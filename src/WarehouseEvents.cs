@@ -13,7 +13,7 @@ public class WarehouseEvents : MonoBehaviour
     /// <summary>
     /// Shared by both switches, so either tap flips the same water on or off.
     /// </summary>
-    bool Water_witch;
+    bool Water_Switch;
 
     bool Switch2;
 
@@ -29,10 +29,10 @@ public class WarehouseEvents : MonoBehaviour
         Door = transform.Find("door");
         // Captured once at start; the door slides between this point and an offset of (2.25,
         // 2.25).
-        Door_Satrtpos = Door.transform.position;
+        Door_Startpos = Door.transform.position;
         Door.GetComponent<ModelButton>().MyOnClick.AddListener(() => {
             DoorState = !DoorState;
-            Door.DOMove(DoorState ? Door_Satrtpos + new Vector3(2.25f, 2.25f, 0) : Door_Satrtpos, 0.3f);
+            Door.DOMove(DoorState ? Door_Startpos + new Vector3(2.25f, 2.25f, 0) : Door_Startpos, 0.3f);
 
         });
         Door1 = transform.Find("door1");
@@ -68,7 +68,7 @@ public class WarehouseEvents : MonoBehaviour
     }
 
     Transform Door;
-    Vector3 Door_Satrtpos;
+    Vector3 Door_Startpos;
     bool DoorState;
 
     Transform Door1;
@@ -86,22 +86,22 @@ public class WarehouseEvents : MonoBehaviour
 
     void HotWaterSwitch()
     {
-        Water_witch = !Water_witch;
+        Water_Switch = !Water_Switch;
 
 
         // Adds 179 degrees per press, and the water toggles only once this 0.3s turn completes.
         Hot_Switch.DORotate(Vector3.back * (Hot_Switch.eulerAngles.z + 179), 0.3f).onComplete += () =>
         {
             
-            WaterSwitch(Water_witch);
+            WaterSwitch(Water_Switch);
         };
     }
     void ColdWaterSwitch()
     {
-        Water_witch = !Water_witch;
+        Water_Switch = !Water_Switch;
         Cold_Switch.DORotate(Vector3.back * (Cold_Switch.eulerAngles.z + 179), 0.3f).onComplete += () =>
         {
-            WaterSwitch(Water_witch);
+            WaterSwitch(Water_Switch);
         };
     }
 }

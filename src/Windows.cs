@@ -9,20 +9,20 @@ public class Windows : MonoBehaviour
 	void Start ()
     {
         MainCam = GameObject.Find("SceneContrl").GetComponent<SceneContrl>().MainCamera.transform;
-        test();
+        FollowCamera();
     }
 	
 	// Update is called once per frame
 	void Update ()
     {
-        test();
+        FollowCamera();
     }
     public float Offset;
     /// <summary>
     /// Follows the camera's x inside Left..Right and holds at the nearest edge outside it, plus
     /// Offset; y and z are kept. Example: Left 6, Right 21, camera x 25 gives x = 21 + Offset.
     /// </summary>
-    void test()
+    void FollowCamera()
     {
         if (MainCam.position.x > Left && MainCam.position.x < Right)
         {

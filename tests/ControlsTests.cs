@@ -268,7 +268,7 @@ public class SmallControlTests : GameTest
         var mover = new GameObject("Mover").transform;
         UI_Util.Move(mover, 5, Direction.left);
         Assert.Equal(-5 * Time.deltaTime, mover.position.x, 5);
-        UI_Util.MoveToPiont(mover, new Vector3(0, 10, 0), 2);
+        UI_Util.MoveToPoint(mover, new Vector3(0, 10, 0), 2);
         Assert.Equal(2, mover.position.y, 2);
         // With no UI_Util in the scene, ImageChange makes the one that runs the fade.
         var image = Scenes.Make<Image>("Fade");

@@ -25,12 +25,12 @@ namespace Util
         void Update()
         {
             // The point has z 0, so the bounds test only succeeds while the sprite sits at z 0.
-            Vector2 wordmousepos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+            Vector2 worldMousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             //按下鼠标左键
             if (Input.GetMouseButtonDown(0))
             {
                 //鼠标位置在精灵范围内
-                if (SR.bounds.Contains(wordmousepos))
+                if (SR.bounds.Contains(worldMousePos))
                 {
                     isDrag = true;                
                 }
@@ -39,7 +39,7 @@ namespace Util
             if (isDrag)
             {
                 // Assigning a Vector2 sets the sprite's z to 0.
-                transform.position = wordmousepos + offset;
+                transform.position = worldMousePos + offset;
             }
             //放开鼠标左键
             if (Input.GetMouseButtonUp(0))

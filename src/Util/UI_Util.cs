@@ -72,7 +72,7 @@ namespace Util
         public static void MoveOfDistance()
         {
         }
-        public static void MoveToPiont(Transform Tf, Vector3 Pos, float Speed)
+        public static void MoveToPoint(Transform Tf, Vector3 Pos, float Speed)
         {
             // Speed is the largest distance moved per call, and the target point is never
             // overshot.
