@@ -220,8 +220,8 @@ public class HallEvents : MonoBehaviour
             uac.GetComponent<ModelButton>().MyOnClick.AddListener(() => {
 
                 // Candles switch between "hd" and "mo" with a 0.2 second cross-fade.
-                var lab = uac.animation.lastAnimationState.name;
-                uac.animation.FadeIn(lab == "mo" ? "hd" : "mo", 0.2f, -1, 0, null, AnimationFadeOutMode.SameLayerAndGroup);
+                var lastName = uac.animation.lastAnimationState.name;
+                uac.animation.FadeIn(lastName == "mo" ? "hd" : "mo", 0.2f, -1, 0, null, AnimationFadeOutMode.SameLayerAndGroup);
             });
         }
         MusicNote = transform.Find("YinFu3").GetComponent<ParticleSystem>();

@@ -29,11 +29,11 @@ public class MapOnClick : MonoBehaviour
 
         // GetChild throws when there are no children, so the null check below never helps; child 0
         // is required.
-        Transform a = transform.GetChild(0);
+        Transform child = transform.GetChild(0);
 
-        if (a != null && a.childCount >= 1)
+        if (child != null && child.childCount >= 1)
         {
-            Sr = a.GetChild(0).GetComponent<SpriteRenderer>();
+            Sr = child.GetChild(0).GetComponent<SpriteRenderer>();
         }
 
         if (Sr != null)
@@ -47,7 +47,7 @@ public class MapOnClick : MonoBehaviour
 
         // Bobs the child up and down forever, with a random height and start delay so signs do not
         // move in step.
-        a.DOLocalMoveY(transform.GetChild(0).localPosition.y + UnityEngine.Random.Range(0.4f, 0.69f), 1.5f, false).SetLoops(-1, LoopType.Yoyo).SetDelay(UnityEngine.Random.Range(0, 0.79f));
+        child.DOLocalMoveY(transform.GetChild(0).localPosition.y + UnityEngine.Random.Range(0.4f, 0.69f), 1.5f, false).SetLoops(-1, LoopType.Yoyo).SetDelay(UnityEngine.Random.Range(0, 0.79f));
     }
 
 

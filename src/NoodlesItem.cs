@@ -68,14 +68,14 @@ public class NoodlesItem : MonoBehaviour
         }
         #endregion
         int choose = -1;
-        float a = float.MaxValue;
+        float minDistance = float.MaxValue;
         // Picks the nearest empty slot within 1 unit; occupied slots (with a child) are skipped.
         for (int i = 0; i <Target.childCount; i++)
         {
             float distance = Vector2.Distance(transform.position, Target.GetChild(i).position);
-            if (distance <= 1f && distance < a&&Target.GetChild(i).childCount==0)
+            if (distance <= 1f && distance < minDistance&&Target.GetChild(i).childCount==0)
             {
-                a = distance;
+                minDistance = distance;
                 choose = i;
             }
         }

@@ -43,9 +43,9 @@ public class ObjProperty : MonoBehaviour
             {
                 // The position comes from StartParent, but rotation and scale come from this
                 // object's current transform.
-                ObjData objDate = new ObjData(StartData[i].StartParent, StartData[i].StartParent.position, this.transform.eulerAngles, this.transform.localScale,false);
+                ObjData objData = new ObjData(StartData[i].StartParent, StartData[i].StartParent.position, this.transform.eulerAngles, this.transform.localScale,false);
                 // Dictionary.Add throws if two StartData entries share the same Sn.
-                ObjDataDic.Add(StartData[i].Sn, objDate);
+                ObjDataDic.Add(StartData[i].Sn, objData);
             }
         }
     }
@@ -57,14 +57,14 @@ public class ObjProperty : MonoBehaviour
     {
         Debug.Log(CommonUtil.ColorFormat(Color.blue, "Scene" + SN + "SetData"));
         Debug.Log(CommonUtil.ColorFormat(Color.blue, transform.parent + this.transform.position.ToString() + "SetData"));
-        ObjData objDate = new ObjData(this.transform.parent, this.transform.position, this.transform.eulerAngles, this.transform.localScale, IsSleep);
+        ObjData objData = new ObjData(this.transform.parent, this.transform.position, this.transform.eulerAngles, this.transform.localScale, IsSleep);
         if (ObjDataDic.ContainsKey(SN))
         {
-            ObjDataDic[SN]= objDate;
+            ObjDataDic[SN]= objData;
         }
         else
         {
-            ObjDataDic.Add(SN, objDate);
+            ObjDataDic.Add(SN, objData);
         }
     }
 

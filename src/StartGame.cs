@@ -64,9 +64,9 @@ public class StartGame : MonoBehaviour
 
         if (!Util.CommonUtil.IsChinese())
         {
-            Image tt = Title.GetComponent<Image>();
-            tt.sprite = sprite;
-            tt.SetNativeSize();
+            Image titleImage = Title.GetComponent<Image>();
+            titleImage.sprite = sprite;
+            titleImage.SetNativeSize();
             privacypolicy.image.sprite = sprite_pri;
             privacypolicy.image.SetNativeSize();
         }

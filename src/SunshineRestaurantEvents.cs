@@ -32,10 +32,10 @@ public class SunshineRestaurantEvents : MonoBehaviour
 
         musicnote = transform.Find("YinFu3").GetComponent<ParticleSystem>();
 
-        Transform f = transform.Find("fountain");
-        for (int i = 0; i < f.childCount; i++)
+        Transform fountain = transform.Find("fountain");
+        for (int i = 0; i < fountain.childCount; i++)
         {
-            Transform tf = f.GetChild(i);
+            Transform tf = fountain.GetChild(i);
             ModelButton mb= tf.GetComponent<ModelButton>();
             ParticleSystem p= tf.GetComponentInChildren<ParticleSystem>();
             UnityArmatureComponent unityArmature = tf.GetComponent<UnityArmatureComponent>();

@@ -23,8 +23,8 @@ public class SushiItem : MonoBehaviour
     private void OnMouseDrag()
     {
         transform.position = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-        Vector2 z = transform.localPosition;
-        transform.localPosition = z;
+        Vector2 pos = transform.localPosition;
+        transform.localPosition = pos;
     }
     private void OnMouseUp()
     {
